@@ -101,7 +101,7 @@ namespace Gartetix.GartetixX.Migration
 			{
 				// The template id is logged and the exception is rethrown with its original stack,
 				// so construction fails instead of returning a half-filled template.
-				ErrorLogger.StaticLogger.Log(ErrorLogLevel.ERROR, this, "Error while creating TemplateReportCoreData GartetixXTemplate from Gartetix7Template: " + aTemplateId);
+				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, this, "Error while creating TemplateReportCoreData GartetixXTemplate from Gartetix7Template: " + aTemplateId);
 				throw;
 			}
 		}
@@ -266,10 +266,10 @@ namespace Gartetix.GartetixX.Migration
 								lStack.Add(ProLocalization.resMan.GetString("ProjectNumberShort", language) + ":");
 								break;
 							case "Uhrzeit bis":
-								lStack.Add(ProLocalization.resMan.GetString("FromLowerCase", language) + ":");
+								lStack.Add(ProLocalization.resMan.GetString("TillLowerCase", language) + ":");
 								break;
 							case "Uhrzeit von":
-								lStack.Add(ProLocalization.resMan.GetString("TillLowerCase", language) + ":");
+								lStack.Add(ProLocalization.resMan.GetString("FromLowerCase", language) + ":");
 								break;
 							case "Text: Besprechungs-Datum:":
 								lStack.Add(ProLocalization.resMan.GetString("MeetingSchedule", language) + ":");

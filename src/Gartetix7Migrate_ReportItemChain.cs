@@ -332,12 +332,12 @@ namespace Gartetix.GartetixX.Migration
                 {
                     // The current item is built first because only it supplies gContentWidth. Both
                     // items must exist before the XML block, which writes into their templates.
-                    Gartetix7Migrate_ReportItem lReportCurrentContentItem = new(aGartetix7TemplateId, true, XRReportReportItemType.Current);
+                    Gartetix7Migrate_ReportItem lReportCurrentContentItem = new(aGartetix7TemplateId, true, XRReportReportItemType.CurrentOwner);
                     gTemplateReportItemCurrent = lReportCurrentContentItem.gTemplateReportItemContent;
                     gTemplateInvolvedCurrent = lReportCurrentContentItem.gTemplateInvolved;
                     gContentWidth = lReportCurrentContentItem.gContentWidth;
 
-                    Gartetix7Migrate_ReportItem lReportHistoricContentItem = new(aGartetix7TemplateId, false, XRReportReportItemType.Historic);
+                    Gartetix7Migrate_ReportItem lReportHistoricContentItem = new(aGartetix7TemplateId, false, XRReportReportItemType.HistoricOwner);
                     gTemplateReportItemHistoric = lReportHistoricContentItem.gTemplateReportItemContent;
                     gTemplateInvolvedHistoric = lReportHistoricContentItem.gTemplateInvolved;
                 }

@@ -382,10 +382,10 @@ namespace Gartetix.GartetixX.Migration
                             int? lDefaultReportTemplateId = null;
                             // Only the first default found is used, even if several rows are
                             // flagged as default.
-                            if (lContext.TemplateReportItemChains.Any(s => s.DefaultTemplate)) { lDefaultItemTemplateId = lContext.TemplateReportItemChains.FirstOrDefault(s => s.DefaultTemplate).TemplateID; }
-                            if (lContext.TemplateChapters.Any(s => s.DefaultTemplate)) { lDefaultChapterTemplateId = lContext.TemplateChapters.FirstOrDefault(s => s.DefaultTemplate).TemplateID; }
-                            if (lContext.TemplateParticipants.Any(s => s.DefaultTemplate)) { lDefaultParticipantTemplateId = lContext.TemplateParticipants.FirstOrDefault(s => s.DefaultTemplate).TemplateID; }
-                            if (lContext.TemplateReportCoreData.Any(s => s.DefaultTemplate)) { lDefaultReportTemplateId = lContext.TemplateReportCoreData.FirstOrDefault(s => s.DefaultTemplate).TemplateID; }
+                            if (lContext.TemplateReportItemChains.Any(s => s.DefaultTemplate)) { lDefaultItemTemplateId = lContext.TemplateReportItemChains.FirstOrDefault(s => s.DefaultTemplate).TemplateReportItemChainID; }
+                            if (lContext.TemplateChapters.Any(s => s.DefaultTemplate)) { lDefaultChapterTemplateId = lContext.TemplateChapters.FirstOrDefault(s => s.DefaultTemplate).TemplateChapterID; }
+                            if (lContext.TemplateParticipants.Any(s => s.DefaultTemplate)) { lDefaultParticipantTemplateId = lContext.TemplateParticipants.FirstOrDefault(s => s.DefaultTemplate).TemplateParticipantID; }
+                            if (lContext.TemplateReportCoreData.Any(s => s.DefaultTemplate)) { lDefaultReportTemplateId = lContext.TemplateReportCoreData.FirstOrDefault(s => s.DefaultTemplate).TemplateReportCoreDataID; }
 
                             foreach (var lSetting in lCollections)
                             {
@@ -397,7 +397,7 @@ namespace Gartetix.GartetixX.Migration
                                         var lTemplate = lContext.TemplateReportItemChains.FirstOrDefault(s => s.Gartetix7TemplateID == lSetting.Template_ColumnWidthID);
                                         if (lTemplate != null)
                                         {
-                                            lSetting.TemplateReportItemChainsID = lTemplate.TemplateID;
+                                            lSetting.TemplateReportItemChainsID = lTemplate.TemplateReportItemChainID;
                                         }
                                         else
                                         {
@@ -418,7 +418,7 @@ namespace Gartetix.GartetixX.Migration
                                         var lTemplate = lContext.TemplateChapters.FirstOrDefault(s => s.Gartetix7TemplateID == lSetting.Template_ChapterHeaderID);
                                         if (lTemplate != null)
                                         {
-                                            lSetting.TemplateChapterID = lTemplate.TemplateID;
+                                            lSetting.TemplateChapterID = lTemplate.TemplateChapterID;
                                         }
                                         else
                                         {
@@ -439,7 +439,7 @@ namespace Gartetix.GartetixX.Migration
                                         var lTemplate = lContext.TemplateParticipants.FirstOrDefault(s => s.Gartetix7TemplateID == lSetting.Template_ParticipantsID);
                                         if (lTemplate != null)
                                         {
-                                            lSetting.TemplateParticipantsID = lTemplate.TemplateID;
+                                            lSetting.TemplateParticipantsID = lTemplate.TemplateParticipantID;
 
                                             // A font is taken from the migrated participant
                                             // template only when one was recorded for this
@@ -502,7 +502,7 @@ namespace Gartetix.GartetixX.Migration
                                         var lTemplate = lContext.TemplateReportCoreData.FirstOrDefault(s => s.Gartetix7TemplateID == lSetting.Template_ReportID);
                                         if (lTemplate != null)
                                         {
-                                            lSetting.TemplateReportCoreDataID = lTemplate.TemplateID;
+                                            lSetting.TemplateReportCoreDataID = lTemplate.TemplateReportCoreDataID;
                                         }
                                         else
                                         {
@@ -803,7 +803,7 @@ namespace Gartetix.GartetixX.Migration
                                     if (lAnyTemplate == null)
                                     {
                                         aEnvironment.Log(ErrorLogLevel.Error, "MigrateGartetix7Templates.MigrateAllGartetix7Templates", ErrorLogger.ErrorCode(ErrorCodes.TEMPLATE_MIGRATION_NO_REPORTTEMPLATES) + " No ReportCoreData-Templates found.");
-                                        lStatus = Status_TemplateMigration.NoParticipantTemplate;
+                                        lStatus = Status_TemplateMigration.NoReportTemplate;
                                         return false;
                                     }
                                     lTemplateId = lAnyTemplate.TemplateReportCoreDataID;
