@@ -112,26 +112,27 @@ namespace Gartetix.GartetixX.Data
         }
 
         /// <summary>
-        /// Adds the program's built-in default template, with an empty layout, to each template
-        /// table that holds no live default, or to every table when aForce is true, and saves.
+        /// Adds the program's built-in default template (a default without an old id, with an empty
+        /// layout) to each template table that holds none yet, or to every table when aForce is
+        /// true, and saves.
         /// </summary>
         public static void InsertDefaultTemplates(Entities aContext, bool aForce)
         {
             string lXml = EmptyLayout();
             int lUserId = RightsManager.UserEnvironment.CurrentUser.UserID;
-            if (aForce || !aContext.TemplateReportItemChains.Any(s => s.DefaultTemplate && !s.IsDeleted))
+            if (aForce || !aContext.TemplateReportItemChains.Any(s => s.DefaultTemplate && !s.Gartetix7TemplateID.HasValue))
             {
                 aContext.TemplateReportItemChains.Add(new TemplateReportItemChain() { DefaultTemplate = true, TemplateShort = "Standard", TemplateLong = "Standard", TemplateXML = lXml, DefaultFontName = "Calibri", CreatedByID = lUserId });
             }
-            if (aForce || !aContext.TemplateChapters.Any(s => s.DefaultTemplate && !s.IsDeleted))
+            if (aForce || !aContext.TemplateChapters.Any(s => s.DefaultTemplate && !s.Gartetix7TemplateID.HasValue))
             {
                 aContext.TemplateChapters.Add(new TemplateChapter() { DefaultTemplate = true, TemplateShort = "Standard", TemplateLong = "Standard", TemplateXML = lXml, CreatedByID = lUserId });
             }
-            if (aForce || !aContext.TemplateParticipants.Any(s => s.DefaultTemplate && !s.IsDeleted))
+            if (aForce || !aContext.TemplateParticipants.Any(s => s.DefaultTemplate && !s.Gartetix7TemplateID.HasValue))
             {
                 aContext.TemplateParticipants.Add(new TemplateParticipant() { DefaultTemplate = true, TemplateShort = "Standard", TemplateLong = "Standard", TemplateXML = lXml, CreatedByID = lUserId });
             }
-            if (aForce || !aContext.TemplateReportCoreData.Any(s => s.DefaultTemplate && !s.IsDeleted))
+            if (aForce || !aContext.TemplateReportCoreData.Any(s => s.DefaultTemplate && !s.Gartetix7TemplateID.HasValue))
             {
                 aContext.TemplateReportCoreData.Add(new TemplateReportCoreData() { DefaultTemplate = true, TemplateShort = "Standard", TemplateLong = "Standard", TemplateXML = lXml, CreatedByID = lUserId });
             }

@@ -6,6 +6,11 @@ INSERT INTO BBLEvw_Verwaltung (LEvw_ID, LEvw_Code, LEvw_Bezeichnung, LEvw_Beschr
 VALUES (10, 'KAP', 'Kapitel', 'Kapitelkopf', -1, 2, 'DejaVu Sans', 12, -1);
 INSERT INTO BBLEih_Inhalt (LEih_ID, LEih_LEvw_ID, LEih_ZuoNr, LEih_i05, LEih_i06, LEih_d03, LEih_d04, LEih_d06, LEih_d07, LEih_d08)
 VALUES (100, 10, 1, 0, 1, 255, 16711680, 0, 6, 20), (101, 10, 2, 0, 2, 0, 16777215, 0, 5, 20);
+-- Chapter template 11 (no default).
+INSERT INTO BBLEvw_Verwaltung (LEvw_ID, LEvw_Code, LEvw_Bezeichnung, LEvw_i02, LEvw_i15, LEvw_x100_1, LEvw_d11)
+VALUES (11, 'KAP2', 'Kapitel schlicht', 0, 2, 'DejaVu Sans', 10);
+INSERT INTO BBLEih_Inhalt (LEih_ID, LEih_LEvw_ID, LEih_ZuoNr, LEih_i05, LEih_i06, LEih_d03, LEih_d04, LEih_d06, LEih_d07, LEih_d08)
+VALUES (110, 11, 1, 0, 1, 0, 16777215, 0, 5, 20);
 
 -- Report-item template 20 (default): header row 20, content row 21, caption rows 22 (de) and 23 (en).
 INSERT INTO BBLEvw_Verwaltung (LEvw_ID, LEvw_LEvw_ID, LEvw_Code, LEvw_Bezeichnung, LEvw_Beschreibung, LEvw_i02, LEvw_i06, LEvw_i12, LEvw_i15, LEvw_Zuo1, LEvw_Zuo2, LEvw_Zuo3, LEvw_x100_1, LEvw_d11, LEvw_i16)
