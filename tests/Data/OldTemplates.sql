@@ -20,9 +20,9 @@ VALUES (20, NULL, 'SP', 'Spalten', 'Punkte im Bericht', -1, NULL, NULL, 1, 2, 2,
        (23, 20, 'SP', 'English', NULL, NULL, 1, 2, NULL, NULL, NULL, NULL, 'DejaVu Sans', 9, NULL);
 INSERT INTO BBLEih_Inhalt (LEih_ID, LEih_LEvw_ID, LEih_i05, LEih_i06, LEih_s255_01, LEih_d03, LEih_d04, LEih_d06, LEih_d07, LEih_d08)
 VALUES (200, 20, 8, 1, 'Nr.', 0, 12632256, 0, 5, 30),
-       (201, 20, 9, 2, 'Punkt', 0, 12632256, 30, 5, 50),
-       (202, 20, 12, 3, 'Termin', 0, 12632256, 80, 5, 20),
-       (203, 20, 13, 4, 'Hidden', 0, 12632256, 100, 5, 1),
+       (201, 20, 9, 2, 'Punkt', 0, 12632256, 35, 5, 50),
+       (202, 20, 12, 4, 'Termin', 0, 12632256, 85, 5, 20),
+       (203, 20, 13, 3, 'Hidden', 0, 12632256, 100, 5, 1),
        (210, 21, 8, 1, NULL, 0, 0, 0, 5, 30),
        (211, 21, 9, 2, NULL, 0, 0, 30, 5, 50),
        (212, 21, 1, 3, NULL, 0, 0, 0, 5, 30),
@@ -67,7 +67,7 @@ VALUES (1, 1, 1, 1, 5, 0, 40, NULL, 0, NULL, NULL, 0, -1, 0, NULL, NULL, NULL, N
        (5, 1, 5, 99, 5, 0, 20, NULL, 20, NULL, NULL, 0, 0, 0, NULL, NULL, NULL, NULL, NULL, NULL, 0, 16777215, 'DejaVu Sans', 9);
 INSERT INTO BBDBiDf_Felder_s0 (DBiDf_ID, DBiDf_Sprache, DBiDf_s50_1, DBiDf_s100_1)
 VALUES (1, 0, 'Besprechungs-Datum:', 'Datum der Besprechung:'),
-       (4, 0, 'Uhrzeit von', 'Beginn:');
+       (4, 1, 'Uhrzeit von', 'Start:');
 
 -- Report collections: 1 uses the old templates, 2 names old ids that are gone, 3 is deleted.
 INSERT INTO ReportCollectionSetting (ReportCollectionSettingID, IsDeleted, Template_ColumnWidthID, Template_ChapterHeaderID, Template_ParticipantsID, Template_ReportID)
