@@ -36,6 +36,7 @@ namespace Gartetix.GartetixX.Data
         protected override void OnModelCreating(DbModelBuilder aModelBuilder)
         {
             aModelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
+            aModelBuilder.Ignore<TemplateBase>();
         }
 
         /// <summary>

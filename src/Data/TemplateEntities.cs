@@ -6,10 +6,30 @@ using Gartetix.GartetixX.Log;
 namespace Gartetix.GartetixX.Data
 {
     /// <summary>
+    /// The columns every template table has. EF maps them in each derived table; the base type
+    /// itself is not mapped.
+    /// </summary>
+    public abstract class TemplateBase
+    {
+        public bool Gartetix7Template { get; set; }
+        public bool DefaultTemplate { get; set; }
+        public string TemplateShort { get; set; }
+        public string TemplateLong { get; set; }
+        public string TemplateDescription { get; set; }
+        public string TemplateXML { get; set; }
+        public DateTime CreationDate { get; set; } = DateTime.Now;
+        public int CreatedByID { get; set; }
+        public DateTime? LastModifiedDate { get; set; }
+        public int? LastModifiedByID { get; set; }
+        public bool IsDeleted { get; set; }
+        public int? DeletedByID { get; set; }
+    }
+
+    /// <summary>
     /// A report-item chain template: the chain layout with its current and historic item and
     /// involved layouts.
     /// </summary>
-    public class TemplateReportItemChain
+    public class TemplateReportItemChain : TemplateBase
     {
         public TemplateReportItemChain()
         {
@@ -18,24 +38,12 @@ namespace Gartetix.GartetixX.Data
         }
 
         public int TemplateReportItemChainID { get; set; }
-        public bool Gartetix7Template { get; set; }
         public int? Gartetix7TemplateID { get; set; }
-        public bool DefaultTemplate { get; set; }
-        public string TemplateShort { get; set; }
-        public string TemplateLong { get; set; }
-        public string TemplateDescription { get; set; }
-        public string TemplateXML { get; set; }
         public double ContentWidth { get; set; }
         public string DefaultFontName { get; set; }
         public double DefaultFontSize { get; set; } = 9;
         public double FirstColumnXLocation { get; set; }
         public double SecondColumnXLocation { get; set; }
-        public DateTime CreationDate { get; set; } = DateTime.Now;
-        public int CreatedByID { get; set; }
-        public DateTime? LastModifiedDate { get; set; }
-        public int? LastModifiedByID { get; set; }
-        public bool IsDeleted { get; set; }
-        public int? DeletedByID { get; set; }
 
         public virtual ICollection<TemplateReportItem> TemplateReportItem { get; set; }
         public virtual ICollection<TemplateInvolved> TemplateInvolved { get; set; }
@@ -44,101 +52,53 @@ namespace Gartetix.GartetixX.Data
     /// <summary>
     /// The layout of a report item of a chain, current or historic.
     /// </summary>
-    public class TemplateReportItem
+    public class TemplateReportItem : TemplateBase
     {
         public int TemplateReportItemID { get; set; }
         public int TemplateReportItemChainID { get; set; }
         public XRReportReportItemType Type { get; set; }
-        public bool Gartetix7Template { get; set; }
-        public bool DefaultTemplate { get; set; }
-        public string TemplateShort { get; set; }
-        public string TemplateLong { get; set; }
-        public string TemplateDescription { get; set; }
-        public string TemplateXML { get; set; }
-        public DateTime CreationDate { get; set; } = DateTime.Now;
-        public int CreatedByID { get; set; }
-        public DateTime? LastModifiedDate { get; set; }
-        public int? LastModifiedByID { get; set; }
-        public bool IsDeleted { get; set; }
-        public int? DeletedByID { get; set; }
     }
 
     /// <summary>
     /// The layout of the involved persons of a report item of a chain, current or historic.
     /// </summary>
-    public class TemplateInvolved
+    public class TemplateInvolved : TemplateBase
     {
         public int TemplateInvolvedID { get; set; }
         public int TemplateReportItemChainID { get; set; }
         public XRReportReportItemType Type { get; set; }
-        public bool Gartetix7Template { get; set; }
-        public bool DefaultTemplate { get; set; }
-        public string TemplateShort { get; set; }
-        public string TemplateLong { get; set; }
-        public string TemplateDescription { get; set; }
-        public string TemplateXML { get; set; }
         public string Salutation_Female { get; set; }
         public string Salutation_Male { get; set; }
         public string Salutation_Neutral { get; set; }
         public string Salutation_Unknown { get; set; }
-        public DateTime CreationDate { get; set; } = DateTime.Now;
-        public int CreatedByID { get; set; }
-        public DateTime? LastModifiedDate { get; set; }
-        public int? LastModifiedByID { get; set; }
-        public bool IsDeleted { get; set; }
-        public int? DeletedByID { get; set; }
     }
 
     /// <summary>
     /// A chapter header template.
     /// </summary>
-    public class TemplateChapter
+    public class TemplateChapter : TemplateBase
     {
         public int TemplateChapterID { get; set; }
-        public bool Gartetix7Template { get; set; }
         public int? Gartetix7TemplateID { get; set; }
-        public bool DefaultTemplate { get; set; }
-        public string TemplateShort { get; set; }
-        public string TemplateLong { get; set; }
-        public string TemplateDescription { get; set; }
-        public string TemplateXML { get; set; }
-        public DateTime CreationDate { get; set; } = DateTime.Now;
-        public int CreatedByID { get; set; }
-        public DateTime? LastModifiedDate { get; set; }
-        public int? LastModifiedByID { get; set; }
-        public bool IsDeleted { get; set; }
-        public int? DeletedByID { get; set; }
     }
 
     /// <summary>
     /// A participant-list template.
     /// </summary>
-    public class TemplateParticipant
+    public class TemplateParticipant : TemplateBase
     {
         public int TemplateParticipantID { get; set; }
-        public bool Gartetix7Template { get; set; }
         public int? Gartetix7TemplateID { get; set; }
-        public bool DefaultTemplate { get; set; }
-        public string TemplateShort { get; set; }
-        public string TemplateLong { get; set; }
-        public string TemplateDescription { get; set; }
-        public string TemplateXML { get; set; }
         public string Salutation_Female { get; set; }
         public string Salutation_Male { get; set; }
         public string Salutation_Neutral { get; set; }
         public string Salutation_Unknown { get; set; }
-        public DateTime CreationDate { get; set; } = DateTime.Now;
-        public int CreatedByID { get; set; }
-        public DateTime? LastModifiedDate { get; set; }
-        public int? LastModifiedByID { get; set; }
-        public bool IsDeleted { get; set; }
-        public int? DeletedByID { get; set; }
     }
 
     /// <summary>
     /// A report header (core data) template with the dependencies between its controls.
     /// </summary>
-    public class TemplateReportCoreData
+    public class TemplateReportCoreData : TemplateBase
     {
         public TemplateReportCoreData()
         {
@@ -146,19 +106,7 @@ namespace Gartetix.GartetixX.Data
         }
 
         public int TemplateReportCoreDataID { get; set; }
-        public bool Gartetix7Template { get; set; }
         public int? Gartetix7TemplateID { get; set; }
-        public bool DefaultTemplate { get; set; }
-        public string TemplateShort { get; set; }
-        public string TemplateLong { get; set; }
-        public string TemplateDescription { get; set; }
-        public string TemplateXML { get; set; }
-        public DateTime CreationDate { get; set; } = DateTime.Now;
-        public int CreatedByID { get; set; }
-        public DateTime? LastModifiedDate { get; set; }
-        public int? LastModifiedByID { get; set; }
-        public bool IsDeleted { get; set; }
-        public int? DeletedByID { get; set; }
 
         public virtual ICollection<TemplateControlDependency> TemplateControlDependencies { get; set; }
     }
