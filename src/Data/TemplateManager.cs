@@ -97,7 +97,7 @@ namespace Gartetix.GartetixX.Data
             if (!ReportPaintingTools.gTemplateFonts.TryGetValue(lKey, out lFont) || lFont == null)
             {
                 BBLEvw_Verwaltung_Model lSettings = TemplateData.Templates.First(s => s.LEvw_ID == aTemplate.LEih_LEvw_ID);
-                lFont = CacheManager.CheckFontCache(lSettings.LEvw_x100_1, (float)lSettings.LEvw_d11.Value, lSettings.LEvw_i16 == -1, lSettings.LEvw_i17 == -1, lSettings.LEvw_i18 == -1, false, FontWeightType.Normal);
+                lFont = StoredFont(lSettings.LEvw_x100_1, lSettings.LEvw_d11, lSettings.LEvw_i16, lSettings.LEvw_i17, lSettings.LEvw_i18);
                 ReportPaintingTools.gTemplateFonts[lKey] = lFont;
             }
             return aSize > 0 ? CacheManager.CheckFontCache(lFont.Name, aSize, lFont.Bold, lFont.Italic, lFont.Underline, lFont.Strikeout, FontWeightType.Normal) : lFont;
@@ -108,7 +108,15 @@ namespace Gartetix.GartetixX.Data
         /// </summary>
         public static Font gTemplate_Font(BBDBiDf_Felder aTemplate)
         {
-            return CacheManager.CheckFontCache(aTemplate.DBiDf_x100_1, (float)aTemplate.DBiDf_d11.Value, aTemplate.DBiDf_i16 == -1, aTemplate.DBiDf_i17 == -1, aTemplate.DBiDf_i18 == -1, false, FontWeightType.Normal);
+            return StoredFont(aTemplate.DBiDf_x100_1, aTemplate.DBiDf_d11, aTemplate.DBiDf_i16, aTemplate.DBiDf_i17, aTemplate.DBiDf_i18);
+        }
+
+        /// <summary>
+        /// The cached font of stored font settings: name, size and -1 for bold, italic, underline.
+        /// </summary>
+        private static Font StoredFont(string aName, double? aSize, int? aBold, int? aItalic, int? aUnderline)
+        {
+            return CacheManager.CheckFontCache(aName, (float)aSize.Value, aBold == -1, aItalic == -1, aUnderline == -1, false, FontWeightType.Normal);
         }
 
         /// <summary>

@@ -466,10 +466,6 @@ namespace DevExpress.XtraReports.UI
 		/// </summary>
 		public void SaveLayoutToXml(Stream aStream)
 		{
-			if (aStream == null)
-			{
-				throw new ArgumentNullException(nameof(aStream));
-			}
 			XElement lRoot = new XElement("Report",
 				LayoutXml.Attr("Class", GetType().FullName),
 				LayoutXml.Attr("Dpi", Dpi),
