@@ -164,13 +164,14 @@ namespace Gartetix.GartetixX.Migration
                     gControls.Last().TextAlignment = DevExpress.XtraPrinting.TextAlignment.TopRight;
                 }
 
-                // Controls are attached only after every row succeeds. If any row throws, the
-                // detail band stays empty, but the layout is still saved by the second block.
+                // Controls are attached only after every row succeeds. If any row throws, the error
+                // is logged and passed on, so no empty layout is saved.
                 this.Detail.Controls.AddRange(gControls.ToArray());
             }
             catch (Exception ex)
             {
                 StaticLogger.Log(ErrorLogLevel.Critical, this, "Error while creating InvolvedContentRow GartetixXTemplate from Gartetix7Template: " + this._gartetix7TemplateId, ex);
+                throw;
             }
 
             try
@@ -262,7 +263,7 @@ namespace Gartetix.GartetixX.Migration
                     }
                     else
                     {
-                        ExpressionBinding gBWidget = new ExpressionBinding("BeforePrint", aControlType.ToString(), "[" + aBindingExpressionString + "]");
+                        ExpressionBinding gBWidget = new ExpressionBinding("BeforePrint", "Text", "[" + aBindingExpressionString + "]");
                         gBindingsControl.Add(gBWidget);
                     }
                 }

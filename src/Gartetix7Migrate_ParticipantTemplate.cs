@@ -42,9 +42,9 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
         // Evaluated outside the try, so a template without an LEvw_i12 == 1 or == 2 setting makes
         // the constructor itself throw.
         List<Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>> lShownParticipantColumnsWithHeader = ShownColumns;
-        // Any exception while building the title, captions or cells is only written to the
-        // console. The footer, margins and XML save below still run, so the saved layout can hold
-        // fewer controls than the template describes.
+        // Any exception while building the title, captions or cells is written to the console,
+        // and the constructor returns with gTemplateParticipant left null, so no incomplete
+        // layout is saved.
         try
         {
             #region add Headers
@@ -61,8 +61,8 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
                                              SizeF = new SizeF(1720F + 0F + 40F, 0F),
                                              Dpi = 254F,
                                          };
-                // Throws when there is no LEvw_i12 == 5 setting; the catch below logs it and skips
-                // all columns.
+                // Throws when there is no LEvw_i12 == 5 setting; the catch below logs it and no
+                // template is saved.
                 BBLEvw_Verwaltung_Model lParticipantSettings = this.gBB30Template.FirstOrDefault(s => s.Item1.LEvw_i12 == 5).Item1;
                 Color lBackColor = System.Drawing.Color.Black;
                 // The stored value 16777215 keeps the black default, and any other value is
@@ -77,8 +77,8 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
                 {
                     lForeColor = ColorTools.BgrToColor((int)lParticipantSettings.LEvw_d13.Value);
                 }
-                lXrParticipant.BackColor = lForeColor;
-                lXrParticipant.ForeColor = lBackColor;
+                lXrParticipant.BackColor = lBackColor;
+                lXrParticipant.ForeColor = lForeColor;
                 lXrParticipant.Font = (DXFont)TemplateManager.gTemplate_Font(this.TableHeaderTemplate, 0F);
                 lXrParticipant.Text = this.TableHeaderTemplate.LEih_s255_01;
                 // Builds a matching System.Drawing font through the cache so that its Height can
@@ -291,11 +291,14 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
             }
             // Adds 15 units (1.5 mm) of space below the bottom line.
             Detail.HeightF = lLocationHeader.Y + 15;
-            DetailParticipants.HeightF = lLocationRow.Y;
+            // The cells all sit at the row cursor's Y, which stays put, so the row band takes the
+            // height of the tallest cell.
+            DetailParticipants.HeightF = lLocationRow.Y + lAddedRow.Select(s => s.HeightF).DefaultIfEmpty(0).Max();
         }
         catch (Exception ex)
         {
             Console.WriteLine(ex);
+            return;
         }
 
         #region add footer lines
@@ -411,7 +414,7 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
                 // The expression is the field name in brackets, for example "[ParticipantMail]",
                 // and is read from ParticipantMailingItem rows.
                 ExpressionBinding lLabelTextBinding = new DevExpress.XtraReports.UI.ExpressionBinding("BeforePrint",
-                                                                                                       aControlType.ToString(),
+                                                                                                       "Text",
                                                                                                        "[" +
                                                                                                        aBindingExpressionString +
                                                                                                        "]");
@@ -473,7 +476,7 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
             lControl.Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 0, 0, 0);
             lControl.SizeF = new System.Drawing.SizeF(lControlWidth, lControlHeight);
             // LEih_d04 and LEih_d03 must hold values, because .Value throws on null and the
-            // constructor's catch swallows that.
+            // constructor then saves no template.
             lControl.BackColor =
                 ColorTools.BgrToColor((int)aTemplate.LEih_d04.Value);
             lControl.ForeColor =
@@ -520,8 +523,9 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
 
     /// <summary>
     /// Pairs each column entry of the LEvw_i12 == 1 setting (Item1, the data cell) with the entry
-    /// for the same LEih_i05 in the first LEvw_i12 == 2 setting (Item2, the caption). Item2 is null
-    /// when that setting has no matching field. First throws when either setting is absent.
+    /// for the same LEih_i05 in the first LEvw_i12 == 2 setting (Item2, the caption). When that
+    /// setting has no matching field, Item2 is the data cell's entry, so the caption takes the
+    /// cell's place and size. First throws when either setting is absent.
     /// </summary>
     private List<Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>> ShownColumns
     {
@@ -533,7 +537,7 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
             foreach (BBLEih_Inhalt_Model lHeaderTemplate in this.gBB30Template.First(s => s.Item1.LEvw_i12 == 1).Item2.Where(s => s.LEih_i06 > 0).OrderBy(s => s.LEih_i06))
             {
                 BBLEih_Inhalt_Model lDataTemplate = this.gBB30Template.First(s => s.Item1.LEvw_i12 == 2).Item2.FirstOrDefault(s => s.LEih_i05 == lHeaderTemplate.LEih_i05);
-                retval.Add(new Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>(lHeaderTemplate, lDataTemplate));
+                retval.Add(new Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>(lHeaderTemplate, lDataTemplate ?? lHeaderTemplate));
             }
             return retval;
         }

@@ -327,7 +327,7 @@ namespace Gartetix.GartetixX.Migration
 			// Names are kept in creation order, so when two names end in the same "#number" the
 			// first one created wins during resolution.
 			lControlNames.Add(lControl.Name);
-			int lOrder = aTemplate.DBiDf_Nr.Value;
+			int lOrder = aTemplate.DBiDf_Nr.GetValueOrDefault();
 			if (lControl != null)
 			{
 				// Dpi 254 makes one control unit a tenth of a millimetre, matching the report unit

@@ -150,7 +150,7 @@ namespace Gartetix.GartetixX.Migration
                                 gContentWidth = xrControlContentRow.WidthF;
                             }
                             maxContentWidth = maxContentWidth + (float)((row.LEih_d08 * 0.1f) * 254 / 2.54);
-                            if (maxHeightOfCurrentContentLabelRow < xrControlContentRow.HeightF)
+                            if (xrControlContentRow != null && maxHeightOfCurrentContentLabelRow < xrControlContentRow.HeightF)
                             {
                                 maxHeightOfCurrentContentLabelRow = xrControlContentRow.HeightF;
                             }
@@ -206,16 +206,14 @@ namespace Gartetix.GartetixX.Migration
                         ControlsInBand.Add(xrFallbackFontLabel);
                     }
                 }
-                // currentY is raised to at least the tallest height among the date label, content
-                // control and involved area.
-                if (currentY < maxHeightOfCurrentContentLabelRow)
-                {
-                    currentY = maxHeightOfCurrentContentLabelRow;
-                }
+                // The rows start at currentY, so currentY moves down by the tallest height among
+                // the date label, content control and involved area.
+                currentY += maxHeightOfCurrentContentLabelRow;
             }
             catch (Exception ex)
             {
                 StaticLogger.Log(ErrorLogLevel.Error, this, $"Error while creating ReportItemHistoryContentRow GartetixXTemplate from Gartetix7Template: " + _gartetix7TemplateId, ex);
+                throw;
             }
 
             // With no personal-data columns, a 1-wide placeholder at 1759 still gives the involved
@@ -236,7 +234,7 @@ namespace Gartetix.GartetixX.Migration
             {
                 // The involved template is built from the same template id with this area's X
                 // position, so its layout lines up with this one.
-                Gartetix7Migrate_Involved GartetixXTemplateInvolved = new Gartetix7Migrate_Involved(aGartetix7TemplateId, xrInvolved.LocationFloat.X, aType);
+                using Gartetix7Migrate_Involved GartetixXTemplateInvolved = new Gartetix7Migrate_Involved(aGartetix7TemplateId, xrInvolved.LocationFloat.X, aType);
                 this.gTemplateInvolved = GartetixXTemplateInvolved.gTemplateInvolved;
             }
 
@@ -378,7 +376,7 @@ namespace Gartetix.GartetixX.Migration
                 // from that field, and aText is not used.
                 if (!string.IsNullOrWhiteSpace(aBindingExpressionString))
                 {
-                    var XExpression = new ExpressionBinding("BeforePrint", $"{aControlType}", "[" + aBindingExpressionString + "]");
+                    var XExpression = new ExpressionBinding("BeforePrint", aControlType == XRReportControlType.RichText ? "Rtf" : "Text", "[" + aBindingExpressionString + "]");
                     bindings_.Add(XExpression);
                 }
                 if (ret != null)

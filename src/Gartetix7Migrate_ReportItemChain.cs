@@ -528,7 +528,7 @@ namespace Gartetix.GartetixX.Migration
                 // Otherwise, header text is taken from the per-language templates.
                 if (!string.IsNullOrWhiteSpace(aBindingExpressionString))
                 {
-                    ExpressionBinding lExpressionBinding = new ExpressionBinding("BeforePrint", aControlType.ToString(), "[" + aBindingExpressionString + "]");
+                    ExpressionBinding lExpressionBinding = new ExpressionBinding("BeforePrint", aControlType == XRReportControlType.RichText ? "Rtf" : "Text", "[" + aBindingExpressionString + "]");
                     lExpressionBindings.Add(lExpressionBinding);
                 }
                 else
@@ -667,7 +667,7 @@ namespace Gartetix.GartetixX.Migration
                     {
                         _columnTemplate = gTemplate.FirstOrDefault(s => s.Item1.LEvw_Zuo1 == 2 &&
                                                                         s.Item1.LEvw_Zuo2 == 2 &&
-                                                                        s.Item1.LEvw_Zuo3 == 2);
+                                                                        s.Item1.LEvw_Zuo3 == 3);
                     }
                 }
                 return _columnTemplate;

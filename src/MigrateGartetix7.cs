@@ -154,10 +154,10 @@ namespace Gartetix.GartetixX.Migration
                                             lItem.TemplateDescription = lExisting.TemplateDescription;
                                             lItem.TemplateLong = lExisting.TemplateLong;
                                             lItem.TemplateShort = lExisting.TemplateShort;
-                                            lItem.Salutation_Female = lChain.gTemplateInvolvedCurrent.Salutation_Female;
-                                            lItem.Salutation_Male = lChain.gTemplateInvolvedCurrent.Salutation_Male;
-                                            lItem.Salutation_Neutral = lChain.gTemplateInvolvedCurrent.Salutation_Neutral;
-                                            lItem.Salutation_Unknown = lChain.gTemplateInvolvedCurrent.Salutation_Unknown;
+                                            lItem.Salutation_Female = lChain.gTemplateInvolvedHistoric.Salutation_Female;
+                                            lItem.Salutation_Male = lChain.gTemplateInvolvedHistoric.Salutation_Male;
+                                            lItem.Salutation_Neutral = lChain.gTemplateInvolvedHistoric.Salutation_Neutral;
+                                            lItem.Salutation_Unknown = lChain.gTemplateInvolvedHistoric.Salutation_Unknown;
                                             lItem.TemplateXML = lChain.gTemplateInvolvedHistoric.TemplateXML;
                                             lItem.LastModifiedByID = aEnvironment.CurrentUser.UserID;
                                             lItem.LastModifiedDate = DateTime.Now;
@@ -552,13 +552,13 @@ namespace Gartetix.GartetixX.Migration
                         //delete templates which no longer exist in Gartetix7
                         //ReportItemTemplates
                         var lItems = lContext.TemplateReportItemChains.Include(s => s.TemplateReportItem).Include(s => s.TemplateInvolved);
-                        // A row is retired in either of two cases. The first is that its
+                        // A live row is retired in either of two cases. The first is that its
                         // old-system id is no longer among the ids collected at the start. The
                         // second is that it has no old-system id while more than one live default
                         // exists in the table. That count covers the whole table, so when it is
                         // above one, every row without an old-system id is selected, including
                         // inserted defaults.
-                        var lItemList = lItems.Where(s => (s.Gartetix7TemplateID.HasValue && !lColumnTemplateIds.Contains(s.Gartetix7TemplateID.Value)) || (!s.Gartetix7TemplateID.HasValue && lContext.TemplateReportItemChains.Where(x => x.DefaultTemplate && !x.IsDeleted).Count() > 1)).ToList();
+                        var lItemList = lItems.Where(s => !s.IsDeleted && ((s.Gartetix7TemplateID.HasValue && !lColumnTemplateIds.Contains(s.Gartetix7TemplateID.Value)) || (!s.Gartetix7TemplateID.HasValue && lContext.TemplateReportItemChains.Where(x => x.DefaultTemplate && !x.IsDeleted).Count() > 1))).ToList();
                         // This list is kept so that the fallback search below never picks a
                         // template that is being retired in this same pass. It is reassigned for
                         // each template kind before that kind's loop runs.
@@ -648,7 +648,7 @@ namespace Gartetix.GartetixX.Migration
                         var lChapters = lContext.TemplateChapters;
                         // The retirement rule is the same as for item chains, checked against the
                         // chapter ids collected at the start.
-                        var lChapterList = lChapters.Where(s => (s.Gartetix7TemplateID.HasValue && !lChapterTemplateIds.Contains(s.Gartetix7TemplateID.Value)) || (!s.Gartetix7TemplateID.HasValue && lContext.TemplateChapters.Where(x => x.DefaultTemplate && !x.IsDeleted).Count() > 1)).ToList();
+                        var lChapterList = lChapters.Where(s => !s.IsDeleted && ((s.Gartetix7TemplateID.HasValue && !lChapterTemplateIds.Contains(s.Gartetix7TemplateID.Value)) || (!s.Gartetix7TemplateID.HasValue && lContext.TemplateChapters.Where(x => x.DefaultTemplate && !x.IsDeleted).Count() > 1))).ToList();
                         if (lChapterList.Any())
                         {
                             lDeletedIds = lChapterList.Select(s => s.TemplateChapterID).ToList();
@@ -705,7 +705,7 @@ namespace Gartetix.GartetixX.Migration
                         var lParticipants = lContext.TemplateParticipants;
                         // The retirement rule is the same, checked against the participant ids
                         // collected at the start.
-                        var lParticipantList = lParticipants.Where(s => (s.Gartetix7TemplateID.HasValue && !lParticipantTemplateIds.Contains(s.Gartetix7TemplateID.Value)) || (!s.Gartetix7TemplateID.HasValue && lContext.TemplateParticipants.Where(x => x.DefaultTemplate && !x.IsDeleted).Count() > 1)).ToList();
+                        var lParticipantList = lParticipants.Where(s => !s.IsDeleted && ((s.Gartetix7TemplateID.HasValue && !lParticipantTemplateIds.Contains(s.Gartetix7TemplateID.Value)) || (!s.Gartetix7TemplateID.HasValue && lContext.TemplateParticipants.Where(x => x.DefaultTemplate && !x.IsDeleted).Count() > 1))).ToList();
                         if (lParticipantList.Any())
                         {
                             lDeletedIds = lParticipantList.Select(s => s.TemplateParticipantID).ToList();
@@ -763,7 +763,7 @@ namespace Gartetix.GartetixX.Migration
                         // The retirement rule is the same, checked against the report ids
                         // collected at the start. The dependencies are included so they can be
                         // marked Deleted below.
-                        var lReportList = lReports.Where(s => (s.Gartetix7TemplateID.HasValue && !lReportTemplateIds.Contains(s.Gartetix7TemplateID.Value)) || (!s.Gartetix7TemplateID.HasValue && lContext.TemplateReportCoreData.Where(x => x.DefaultTemplate && !x.IsDeleted).Count() > 1)).ToList();
+                        var lReportList = lReports.Where(s => !s.IsDeleted && ((s.Gartetix7TemplateID.HasValue && !lReportTemplateIds.Contains(s.Gartetix7TemplateID.Value)) || (!s.Gartetix7TemplateID.HasValue && lContext.TemplateReportCoreData.Where(x => x.DefaultTemplate && !x.IsDeleted).Count() > 1))).ToList();
                         if (lReportList.Any())
                         {
                             lDeletedIds = lReportList.Select(s => s.TemplateReportCoreDataID).ToList();

@@ -41,7 +41,7 @@ namespace Gartetix.GartetixX.Tests
             Assert.Equal(new[] { "gartetixX_German=Punkt" }, Bindings(Control(lXml, "xrLabelReportItemPageHeader_LabelShort")));
 
             // Content labels, then the status label from the summed widths (300 + 500) to 1760.
-            Assert.Equal(new[] { "Label=[ReportItemShort]" }, Bindings(Control(lXml, "xrLabelReportItem_LabelShort")));
+            Assert.Equal(new[] { "Text=[ReportItemShort]" }, Bindings(Control(lXml, "xrLabelReportItem_LabelShort")));
             XElement lStatus = Control(lXml, "xrLabelReportItem_LabelStatus");
             Assert.Equal(800, Number(lStatus, "X"));
             Assert.Equal(960, Number(lStatus, "Width"));
@@ -77,9 +77,11 @@ namespace Gartetix.GartetixX.Tests
             // The date label below the images subreport, the content on the same line.
             XElement lDate = Control(lXml, "xrLabelReportItem_LabelVersion");
             XElement lContent = Control(lXml, "xrRichTextReportItem_Content");
-            Assert.Equal(new[] { "Label=[ReportItemVersion_FormattedForReport]" }, Bindings(lDate));
-            Assert.Equal(new[] { "RichText=[ReportItemContentRTF]" }, Bindings(lContent));
+            Assert.Equal(new[] { "Text=[ReportItemVersion_FormattedForReport]" }, Bindings(lDate));
+            Assert.Equal(new[] { "Rtf=[ReportItemContentRTF]" }, Bindings(lContent));
             Assert.Equal(Number(lDate, "Y"), Number(lContent, "Y"));
+            // The text areas start below the rows, which start below the images subreport.
+            Assert.Equal(Number(lContent, "Y") + Number(lContent, "Height"), Number(Control(lXml, "xrSubreport_ReportItemRtfFreeText"), "Y"));
             Assert.Equal(300, Number(lContent, "X"));
             Assert.Equal(1200, lItem.gContentWidth);
 
@@ -96,7 +98,7 @@ namespace Gartetix.GartetixX.Tests
             string lInvolvedXml = lItem.gTemplateInvolved.TemplateXML;
             XElement lName = Control(lInvolvedXml, "xrLabelInvolved_InvolvedName");
             Assert.Equal(0, Number(lName, "X"));
-            Assert.Equal(new[] { "Label=[InvolvedDisplayName_ForReport]" }, Bindings(lName));
+            Assert.Equal(new[] { "Text=[InvolvedDisplayName_ForReport]" }, Bindings(lName));
             XElement lResponsible = Control(lInvolvedXml, "xrPictureBoxInvolved_IsResponsible");
             Assert.Equal("XRPictureBox", lResponsible.Name.LocalName);
             Assert.Equal(200, Number(lResponsible, "X"));
@@ -104,6 +106,17 @@ namespace Gartetix.GartetixX.Tests
             XElement lDates = Control(lInvolvedXml, "xrPanelInvolved_Dates");
             Assert.Equal(new[] { "xrLabelInvolved_DueDate", "xrLabelInvolved_ActualCompleteDate", "xrLabelInvolved_ToBeginDate", "xrLabelInvolved_ActualBeginDate" }, Names(lDates));
             Assert.Equal(new float[] { 0, 50, 100, 150 }, lDates.Element("Controls").Elements().Select(s => Number(s, "Y")));
+        }
+
+        [Fact]
+        public void ReportItemWithHiddenRemarkColumnPlacesTheOtherColumns()
+        {
+            Execute("UPDATE BBLEih_Inhalt SET LEih_d08 = 1 WHERE LEih_ID = 213;");
+            TemplateManager.ReloadTemplates();
+
+            string lXml = new Gartetix7Migrate_ReportItem(20, true, XRReportReportItemType.CurrentOwner).gTemplateReportItemContent.TemplateXML;
+            Assert.Null(Control(lXml, "xrRichTextReportItem_Content"));
+            Assert.Equal(1500, Number(Control(lXml, "xrSubreport_Involved"), "X"));
         }
 
         [Fact]
@@ -156,13 +169,15 @@ namespace Gartetix.GartetixX.Tests
 
             // Data cells are bound; check circles are pictures without a binding; hidden columns are left out.
             XElement lCell = Control(lXml, "xrLabelParticipantContentRow_ShortName");
-            Assert.Equal(new[] { "XRLabel=[ParticipantShortName]" }, Bindings(lCell));
+            Assert.Equal(new[] { "Text=[ParticipantShortName]" }, Bindings(lCell));
             Assert.Equal(50, Number(lCell, "X"));
             Assert.Equal(350, Number(Control(lXml, "xrLabelParticipantContentRow_CompanyLong"), "X"));
             XElement lPresent = Control(lXml, "xrLabelParticipantContentRow_Present");
             Assert.Equal("XRPictureBox", lPresent.Name.LocalName);
             Assert.Empty(Bindings(lPresent));
             Assert.Null(Control(lXml, "xrLabelParticipantContentRow_Comment"));
+            Assert.Equal(new float[] { 0, 0, 0 }, Control(lXml, "DetailParticipants").Element("Controls").Elements().Select(s => Number(s, "Y")));
+            Assert.Equal(50, Number(Control(lXml, "DetailParticipants"), "Height"));
 
             foreach (string lLine in new[] { "xrLineParticipants_HeaderTop", "xrLineParticipants_HeaderBottom", "xrLineParticipants_EndOfTable" })
             {
@@ -171,6 +186,24 @@ namespace Gartetix.GartetixX.Tests
             Assert.Equal(11, lParticipant.ParticipantRowFont.Size);
             Assert.True(lParticipant.ParticipantRowFont.Italic);
             Assert.False(lParticipant.gTemplateParticipant.DefaultTemplate);
+        }
+
+        [Fact]
+        public void ParticipantColumnWithoutCaptionAndParticipantLayoutThatFails()
+        {
+            // A column without a caption entry keeps its place; its caption takes the cell's place.
+            Execute("DELETE FROM BBLEih_Inhalt WHERE LEih_ID = 312;");
+            TemplateManager.ReloadTemplates();
+            string lXml = new Gartetix7Migrate_ParticipantTemplate(30).gTemplateParticipant.TemplateXML;
+            XElement lCaption = Control(lXml, "xrLabelParticipantHeaderRow_Present");
+            Assert.Equal(950, Number(lCaption, "X"));
+            Assert.Empty(Bindings(lCaption));
+            Assert.Equal(950, Number(Control(lXml, "xrLabelParticipantContentRow_Present"), "X"));
+
+            // A cell without a background colour can't be built: no layout is saved.
+            Execute("UPDATE BBLEih_Inhalt SET LEih_d04 = NULL WHERE LEih_ID = 302;");
+            TemplateManager.ReloadTemplates();
+            Assert.Null(new Gartetix7Migrate_ParticipantTemplate(30).gTemplateParticipant);
         }
 
         [Fact]
@@ -207,6 +240,11 @@ namespace Gartetix.GartetixX.Tests
             }, lDependencies);
             Assert.Equal(2, lReport.gTemplateCoreData.TemplateControlDependencies.First().Distance);
             Assert.Equal(50, lReport.gTemplateCoreData.TemplateControlDependencies.Single(s => s.DependancyType == Gartetix7TemplateControlDependencyType.WidthToWidth).MaxWidth);
+
+            // A field without a number is named "Label#".
+            Execute("UPDATE BBDBiDf_Felder SET DBiDf_Nr = NULL WHERE DBiDf_ID = 5;");
+            TemplateManager.ReloadTemplates();
+            Assert.NotNull(Control(new Gartetix7Migrate_ReportCoreData(40).gTemplateCoreData.TemplateXML, "Label#"));
         }
     }
 }
