@@ -33,120 +33,120 @@ namespace Gartetix.GartetixX.Migration
             _gartetix7TemplateId = aGartetix7TemplateId;
             _xPosRelation = aXPosRelation;
             _type = aType;
-            PointF gCurrentLocation = new PointF(0, 0);
-            List<XRControl> gControls = new List<XRControl>();
+            PointF lCurrentLocation = new PointF(0, 0);
+            List<XRControl> lControls = new List<XRControl>();
             // Only rows with a positive i06 are included, sorted ascending by it. This order
             // decides which control ends up last in the check below.
-            List<BBLEih_Inhalt_Model> gRows = ShownColumns;
+            List<BBLEih_Inhalt_Model> lRows = ShownColumns;
 
             try
             {
-                foreach (BBLEih_Inhalt_Model gRow in gRows)
+                foreach (BBLEih_Inhalt_Model lRow in lRows)
                 {
                     // Every row starts at the top, so controls from different rows sit side by
                     // side. Their horizontal position comes from d06.
-                    gCurrentLocation.Y = 0;
-                    XRControl gControl = null;
+                    lCurrentLocation.Y = 0;
+                    XRControl lControl = null;
 
-                    switch (gRow.LEih_i05)
+                    switch (lRow.LEih_i05)
                     {
                         case Gartetix7TemplateFields.EntityIsResponsible:
-                            gControl = CreateControlLabelFromTemplate(gRow, gRow.LEih_s255_01, gCurrentLocation, "xrPictureBoxInvolved_IsResponsible", "EntityIsResponsible", XRReportControlType.Picture, out gCurrentLocation, true, true);
-                            if (gControl != null)
+                            lControl = CreateControlLabelFromTemplate(lRow, lRow.LEih_s255_01, lCurrentLocation, "xrPictureBoxInvolved_IsResponsible", "EntityIsResponsible", XRReportControlType.Picture, out lCurrentLocation, true, true);
+                            if (lControl != null)
                             {
-                                gControls.Add(gControl);
+                                lControls.Add(lControl);
                             }
                             break;
                         case Gartetix7TemplateFields.EntityDisplayName:
 
-                            gControl = CreateControlLabelFromTemplate(gRow, gRow.LEih_s255_01, gCurrentLocation, "xrLabelInvolved_InvolvedName", "InvolvedDisplayName_ForReport", XRReportControlType.Label, out gCurrentLocation);
-                            if (gControl != null)
+                            lControl = CreateControlLabelFromTemplate(lRow, lRow.LEih_s255_01, lCurrentLocation, "xrLabelInvolved_InvolvedName", "InvolvedDisplayName_ForReport", XRReportControlType.Label, out lCurrentLocation);
+                            if (lControl != null)
                             {
-                                gControls.Add(gControl);
+                                lControls.Add(lControl);
                             }
                             break;
                         case Gartetix7TemplateFields.InvolvedRelatedDates:
                             // This uses the same width formula as CreateControlLabelFromTemplate
                             // for the same row. Because the panel is only built when the width
                             // exceeds 10, none of the four date labels below can come back null.
-                            double? gRDWidth = gRow.LEih_d08 * 0.1f * 254 / 2.54;
+                            double? lDatesWidth = lRow.LEih_d08 * 0.1f * 254 / 2.54;
 
-                            if ((float)gRDWidth.Value > 10)
+                            if ((float)lDatesWidth.Value > 10)
                             {
-                                XRPanel p = new XRPanel
+                                XRPanel lDatesPanel = new XRPanel
                                 {
                                     Name = "xrPanelInvolved_Dates",
                                     Dpi = 254,
-                                    LocationF = gCurrentLocation
+                                    LocationF = lCurrentLocation
                                 };
-                                gControls.Add(p);
-                                gCurrentLocation.Y += p.HeightF;
-                                PointF gDRCurrentLocation = new PointF(0, 0);
-                                p.Controls.Add(
+                                lControls.Add(lDatesPanel);
+                                lCurrentLocation.Y += lDatesPanel.HeightF;
+                                PointF lDatesLocation = new PointF(0, 0);
+                                lDatesPanel.Controls.Add(
                                     CreateControlLabelFromTemplate(
-                                        gRow,
-                                        gRow.LEih_s255_01,
+                                        lRow,
+                                        lRow.LEih_s255_01,
                                         new PointF(),
                                         "xrLabelInvolved_DueDate",
                                         String.Empty,
                                         XRReportControlType.Label,
-                                        out gDRCurrentLocation)
+                                        out lDatesLocation)
                                 );
-                                p.Controls.Add(
+                                lDatesPanel.Controls.Add(
                                     CreateControlLabelFromTemplate(
-                                        gRow,
-                                        gRow.LEih_s255_01,
+                                        lRow,
+                                        lRow.LEih_s255_01,
                                         new PointF(),
                                         "xrLabelInvolved_ActualCompleteDate",
                                         String.Empty,
                                         XRReportControlType.Label,
-                                        out gDRCurrentLocation)
+                                        out lDatesLocation)
                                 );
-                                p.Controls.Add(
+                                lDatesPanel.Controls.Add(
                                     CreateControlLabelFromTemplate(
-                                        gRow,
-                                        gRow.LEih_s255_01,
+                                        lRow,
+                                        lRow.LEih_s255_01,
                                         new PointF(),
                                         "xrLabelInvolved_ToBeginDate",
                                         String.Empty,
                                         XRReportControlType.Label,
-                                        out gDRCurrentLocation)
+                                        out lDatesLocation)
                                 );
-                                p.Controls.Add(
+                                lDatesPanel.Controls.Add(
                                     CreateControlLabelFromTemplate(
-                                        gRow,
-                                        gRow.LEih_s255_01,
+                                        lRow,
+                                        lRow.LEih_s255_01,
                                         new PointF(),
                                         "xrLabelInvolved_ActualBeginDate",
                                         String.Empty,
                                         XRReportControlType.Label,
-                                        out gDRCurrentLocation)
+                                        out lDatesLocation)
                                 );
                                 // The date labels were created at the origin. Here they are
                                 // stacked top to bottom in the order they were added, and the
                                 // template's own positions are ignored.
-                                gDRCurrentLocation = new PointF(0, 0);
-                                foreach (XRControl gXRControlsFromTemplate in p.Controls)
+                                lDatesLocation = new PointF(0, 0);
+                                foreach (XRControl lDateLabel in lDatesPanel.Controls)
                                 {
-                                    gXRControlsFromTemplate.LocationF = gDRCurrentLocation;
-                                    gDRCurrentLocation.Y += gXRControlsFromTemplate.HeightF;
-                                    gXRControlsFromTemplate.TextAlignment = DevExpress.XtraPrinting.TextAlignment.TopRight;
+                                    lDateLabel.LocationF = lDatesLocation;
+                                    lDatesLocation.Y += lDateLabel.HeightF;
+                                    lDateLabel.TextAlignment = DevExpress.XtraPrinting.TextAlignment.TopRight;
                                 }
                             }
 
                             break;
                         case Gartetix7TemplateFields.EntityAttributeShort:
-                            gControl = CreateControlLabelFromTemplate(gRow, gRow.LEih_s255_01, gCurrentLocation, "xrLabelInvolved_AttributeShort", "AttributeShort_ForReport", XRReportControlType.Label, out gCurrentLocation);
-                            if (gControl != null)
+                            lControl = CreateControlLabelFromTemplate(lRow, lRow.LEih_s255_01, lCurrentLocation, "xrLabelInvolved_AttributeShort", "AttributeShort_ForReport", XRReportControlType.Label, out lCurrentLocation);
+                            if (lControl != null)
                             {
-                                gControls.Add(gControl);
+                                lControls.Add(lControl);
                             }
                             break;
                         case Gartetix7TemplateFields.EntityAttributeDetail:
-                            gControl = CreateControlLabelFromTemplate(gRow, gRow.LEih_s255_01, gCurrentLocation, "xrLabelInvolved_AttributeLong", "AttributeLong_ForReport", XRReportControlType.Label, out gCurrentLocation);
-                            if (gControl != null)
+                            lControl = CreateControlLabelFromTemplate(lRow, lRow.LEih_s255_01, lCurrentLocation, "xrLabelInvolved_AttributeLong", "AttributeLong_ForReport", XRReportControlType.Label, out lCurrentLocation);
+                            if (lControl != null)
                             {
-                                gControls.Add(gControl);
+                                lControls.Add(lControl);
                             }
                             break;
                         // Number, name and any unlisted field produce no control.
@@ -159,14 +159,14 @@ namespace Gartetix.GartetixX.Migration
                     }
                 }
                 // This applies only when the dates panel is the last control placed.
-                if (gControls.Any() && gControls.Last().Name == "xrPanelInvolved_Dates")
+                if (lControls.Any() && lControls.Last().Name == "xrPanelInvolved_Dates")
                 {
-                    gControls.Last().TextAlignment = DevExpress.XtraPrinting.TextAlignment.TopRight;
+                    lControls.Last().TextAlignment = DevExpress.XtraPrinting.TextAlignment.TopRight;
                 }
 
                 // Controls are attached only after every row succeeds. If any row throws, the error
                 // is logged and passed on, so no empty layout is saved.
-                this.Detail.Controls.AddRange(gControls.ToArray());
+                this.Detail.Controls.AddRange(lControls.ToArray());
             }
             catch (Exception ex)
             {
@@ -176,17 +176,17 @@ namespace Gartetix.GartetixX.Migration
 
             try
             {
-                using (MemoryStream ms = new MemoryStream())
+                using (MemoryStream lMemoryStream = new MemoryStream())
                 {
-                    SaveLayoutToXml(ms);
+                    SaveLayoutToXml(lMemoryStream);
                     // SaveLayoutToXml leaves the stream at its end, so it is rewound before
                     // reading. Otherwise the reader would get nothing.
-                    ms.Position = 0;
-                    using (StreamReader sr = new StreamReader(ms))
+                    lMemoryStream.Position = 0;
+                    using (StreamReader lReader = new StreamReader(lMemoryStream))
                     {
-                        string report = sr.ReadToEnd();
+                        string lReportXml = lReader.ReadToEnd();
                         this.gTemplateInvolved = new TemplateInvolved();
-                        this.gTemplateInvolved.TemplateXML = report;
+                        this.gTemplateInvolved.TemplateXML = lReportXml;
                         this.gTemplateInvolved.Gartetix7Template = true;
                         this.gTemplateInvolved.Type = _type;
                         this.gTemplateInvolved.CreationDate = DateTime.Now;
@@ -207,46 +207,45 @@ namespace Gartetix.GartetixX.Migration
             // Each factor 0.1 * 254 / 2.54 equals 10, so template values are multiplied by ten.
             // For example, d06 = 12.5 with _xPosRelation = 25 gives 125 - 25 = 100. A negative
             // result is clamped to the left edge.
-            float gX = ((float)(aTemplate.LEih_d06 * 0.1f * 254 / 2.54)) - _xPosRelation;
-            if (gX < 0) gX = 0;
-            // Although named gY, this value becomes the control's height in SizeF below. The
-            // control's top is taken from aCurrentLocation.Y instead.
-            float gY = (float)(aTemplate.LEih_d07 * 0.1f * 254 / 2.54);
-            float gWidth = (float)(aTemplate.LEih_d08 * 0.1f * 254 / 2.54);
-            XRControl i = null;
+            float lLeft = ((float)(aTemplate.LEih_d06 * 0.1f * 254 / 2.54)) - _xPosRelation;
+            if (lLeft < 0) lLeft = 0;
+            // The control's top is taken from aCurrentLocation.Y.
+            float lHeight = (float)(aTemplate.LEih_d07 * 0.1f * 254 / 2.54);
+            float lWidth = (float)(aTemplate.LEih_d08 * 0.1f * 254 / 2.54);
+            XRControl lControl = null;
 
             // After scaling by ten, only widths greater than 10 get a control, so a template width
             // of 1 or less returns null. The out location is then left unchanged.
-            if (gWidth > 10)
+            if (lWidth > 10)
             {
-                List<ExpressionBinding> gBindingsControl = new List<ExpressionBinding>();
+                List<ExpressionBinding> lExpressionBindings = new List<ExpressionBinding>();
 
                 switch (aControlType)
                 {
                     case XRReportControlType.Label:
-                        Font font = TemplateManager.gTemplate_Font(aTemplate, 0f);
+                        Font lFont = TemplateManager.gTemplate_Font(aTemplate, 0f);
                         // Only the template font's size is kept. The face is always Calibri.
-                        font = new Font("Calibri", font.SizeInPoints);
-                        i = new XRLabel();
+                        lFont = new Font("Calibri", lFont.SizeInPoints);
+                        lControl = new XRLabel();
                         if (!aIsCheckCircle)
                         {
-                            ((XRLabel)i).Multiline = true;
-                            i.Font = font;
+                            ((XRLabel)lControl).Multiline = true;
+                            lControl.Font = lFont;
                         }
                         else
                         {
                             if (aLabelNaming == "xrLabelInvolved_DueDate")
                             {
-                                i.TextAlignment = DevExpress.XtraPrinting.TextAlignment.TopRight;
+                                lControl.TextAlignment = DevExpress.XtraPrinting.TextAlignment.TopRight;
                             }
-                            i.Font = font;
+                            lControl.Font = lFont;
                         }
                         break;
                     case XRReportControlType.RichText:
-                        i = new XRRichText();
+                        lControl = new XRRichText();
                         break;
                     case XRReportControlType.Picture:
-                        i = new XRPictureBox();
+                        lControl = new XRPictureBox();
                         break;
                     default:
                         break;
@@ -258,50 +257,50 @@ namespace Gartetix.GartetixX.Migration
                     {
                         // For the check-circle picture, the binding is added with an empty
                         // expression, so aText is not used as its text.
-                        ExpressionBinding gBWidget = new ExpressionBinding("BeforePrint", aControlType.ToString(), "");
-                        gBindingsControl.Add(gBWidget);
+                        ExpressionBinding lExpressionBinding = new ExpressionBinding("BeforePrint", aControlType.ToString(), "");
+                        lExpressionBindings.Add(lExpressionBinding);
                     }
                     else
                     {
-                        ExpressionBinding gBWidget = new ExpressionBinding("BeforePrint", "Text", "[" + aBindingExpressionString + "]");
-                        gBindingsControl.Add(gBWidget);
+                        ExpressionBinding lExpressionBinding = new ExpressionBinding("BeforePrint", "Text", "[" + aBindingExpressionString + "]");
+                        lExpressionBindings.Add(lExpressionBinding);
                     }
                 }
 
-                if (i != null)
+                if (lControl != null)
                 {
-                    i.Dpi = 254;
-                    i.LocationFloat = new DevExpress.Utils.PointFloat(gX, aCurrentLocation.Y);
-                    i.Name = aLabelNaming;
-                    i.Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 0, 0, 0);
-                    i.SizeF = new SizeF(gWidth, gY);
+                    lControl.Dpi = 254;
+                    lControl.LocationFloat = new DevExpress.Utils.PointFloat(lLeft, aCurrentLocation.Y);
+                    lControl.Name = aLabelNaming;
+                    lControl.Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 0, 0, 0);
+                    lControl.SizeF = new SizeF(lWidth, lHeight);
 
                     // A fixed text is set only when no expression binding was added. This happens
                     // when the binding string is null or whitespace, as with the four date labels.
-                    if (gBindingsControl != null && gBindingsControl.Any())
+                    if (lExpressionBindings != null && lExpressionBindings.Any())
                     {
-                        i.ExpressionBindings.AddRange(gBindingsControl.ToArray());
+                        lControl.ExpressionBindings.AddRange(lExpressionBindings.ToArray());
                     }
                     else
                     {
-                        i.Text = aText;
+                        lControl.Text = aText;
                     }
                 }
                 // The returned location keeps the tallest height seen so far and moves X right by
                 // this control's width.
                 aNewLocation = aCurrentLocation;
-                if (aCurrentLocation.Y < i.HeightF)
+                if (aCurrentLocation.Y < lControl.HeightF)
                 {
-                    aNewLocation.Y = i.HeightF;
+                    aNewLocation.Y = lControl.HeightF;
                 }
-                aNewLocation.X += gWidth;
+                aNewLocation.X += lWidth;
             }
             else
             {
                 aNewLocation = aCurrentLocation;
             }
 
-            return i;
+            return lControl;
         }
 
         private Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>> gTemplate
@@ -310,13 +309,13 @@ namespace Gartetix.GartetixX.Migration
             {
                 if (this._template == null)
                 {
-                    IEnumerable<Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>>> gTemplates = Gartetix.GartetixX.Data.TemplateManager.GetReportItemTemplate(this._gartetix7TemplateId);
-                    if (gTemplates != null)
+                    IEnumerable<Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>>> lTemplates = TemplateManager.GetReportItemTemplate(this._gartetix7TemplateId);
+                    if (lTemplates != null)
                     {
                         // The first template matching Zuo values 2, 2 and 3 is cached. A missing
                         // match leaves _template null, so the lookup runs again on the next
                         // access.
-                        this._template = gTemplates.FirstOrDefault(s => s.Item1.LEvw_Zuo1 == 2 &&
+                        this._template = lTemplates.FirstOrDefault(s => s.Item1.LEvw_Zuo1 == 2 &&
                                                                         s.Item1.LEvw_Zuo2 == 2 &&
                                                                         s.Item1.LEvw_Zuo3 == 3);
                     }
