@@ -45,11 +45,11 @@ namespace Gartetix.GartetixX.Migration
 			{
 				if (_template == null)
 				{
-					var labs = TemplateManager.GetReportItemTemplate(_gartetix7TemplateId);
-					if (labs != null)
+					var lTemplates = TemplateManager.GetReportItemTemplate(_gartetix7TemplateId);
+					if (lTemplates != null)
 					{
-						_template = labs.FirstOrDefault(s => s.Item1.LEvw_Zuo1 == 2 && s.Item1.LEvw_Zuo2 == 2 && s.Item1.LEvw_Zuo3 == 3);
-                        _localizedTemplates = labs.Where(s => s.Item1.LEvw_Zuo1 == 2 && s.Item1.LEvw_Zuo2 == 2 && s.Item1.LEvw_Zuo3 == 2);
+						_template = lTemplates.FirstOrDefault(s => s.Item1.LEvw_Zuo1 == 2 && s.Item1.LEvw_Zuo2 == 2 && s.Item1.LEvw_Zuo3 == 3);
+                        _localizedTemplates = lTemplates.Where(s => s.Item1.LEvw_Zuo1 == 2 && s.Item1.LEvw_Zuo2 == 2 && s.Item1.LEvw_Zuo3 == 2);
 					}
 				}
 				return _template;
@@ -67,12 +67,10 @@ namespace Gartetix.GartetixX.Migration
             _gartetix7TemplateId = aGartetix7TemplateId;
             _type = aType;
 
-            System.Drawing.PointF Location = new System.Drawing.PointF(0, 0);
+            System.Drawing.PointF lLocation = new System.Drawing.PointF(0, 0);
             float maxContentWidth = 0;
             float currentY = 0;
             List<XRControl> ControlsInBand = new List<XRControl>();
-
-            List<XRControl> ControlsForLocalizedContent = new List<XRControl>();
 
             XRSubreport xrInvolved = null;
             XRSubreport xrContent = null;
@@ -83,24 +81,24 @@ namespace Gartetix.GartetixX.Migration
                 Name = "xrLabelReportItem_Gartetix7FallbackFont"
             };
             currentY = GenerateSubReport(ControlsInBand, "xrSubreport_ReportItemImagesBefore", currentY, aBottomSpacing: 0);
-            var _template = ShownColumns;
+            var lShownColumns = ShownColumns;
             try
             {
-                Location.Y = currentY;
+                lLocation.Y = currentY;
 
                 float rowHeightForHeaderRow = 0;
                 float maxHeightOfCurrentContentLabelRow = 0;
                 System.Drawing.PointF contentLocation = default;
-                foreach (var row in _template)
+                foreach (var row in lShownColumns)
                 {
                     switch (row.LEih_i05)
                     {
                         case Gartetix7TemplateFields.Datum:
-                            contentLocation = Location;
-                            // The date label goes where the previous row ended, and Location is
+                            contentLocation = lLocation;
+                            // The date label goes where the previous row ended, and lLocation is
                             // moved past it. contentLocation keeps the position from before, so
                             // the content row later starts on the same line as the date header.
-                            XRLabel xrHeaderRowLabel = CreateControlLabelFromTemplate(row, row.LEih_s255_01, Location, "xrLabelReportItem_LabelVersion", "ReportItemVersion_FormattedForReport", XRReportControlType.Label, out Location, false) as XRLabel;
+                            XRLabel xrHeaderRowLabel = CreateControlLabelFromTemplate(row, row.LEih_s255_01, lLocation, "xrLabelReportItem_LabelVersion", "ReportItemVersion_FormattedForReport", XRReportControlType.Label, out lLocation, false) as XRLabel;
                             if (xrHeaderRowLabel != null)
                             {
                                 rowHeightForHeaderRow = xrHeaderRowLabel.HeightF;
@@ -140,10 +138,10 @@ namespace Gartetix.GartetixX.Migration
                             }
                             break;
                         case Gartetix7TemplateFields.Bemerkung:
-                            // This uses contentLocation rather than Location, so the content sits
+                            // This uses contentLocation rather than lLocation, so the content sits
                             // on the date header's line. If no date row came earlier,
                             // contentLocation is still the default and the content starts at Y 0.
-                            XRControl xrControlContentRow = CreateControlLabelFromTemplate(row, row.LEih_s255_01, contentLocation, "xrRichTextReportItem_Content", "ReportItemContentRTF", XRReportControlType.RichText, out Location, false);
+                            XRControl xrControlContentRow = CreateControlLabelFromTemplate(row, row.LEih_s255_01, contentLocation, "xrRichTextReportItem_Content", "ReportItemContentRTF", XRReportControlType.RichText, out lLocation, false);
                             if (xrControlContentRow != null)
                             {
                                 ControlsInBand.Add(xrControlContentRow);
@@ -166,11 +164,11 @@ namespace Gartetix.GartetixX.Migration
                                 {
                                     Dpi = 254f,
                                     Name = "xrSubreport_Involved",
-                                    LocationFloat = new DevExpress.Utils.PointFloat((float)((row.LEih_d06 * 0.1f) * 254 / 2.54), Location.Y),
+                                    LocationFloat = new DevExpress.Utils.PointFloat((float)((row.LEih_d06 * 0.1f) * 254 / 2.54), lLocation.Y),
                                 };
                                 // The involved area always reaches across to 1760, so its width is
                                 // whatever is left right of its left edge.
-                                xrInvolved.WidthF = 1760 - (xrInvolved.LocationFloat.X);
+                                xrInvolved.WidthF = 1760 - xrInvolved.LocationFloat.X;
                                 ControlsInBand.Add(xrInvolved);
                                 if (maxHeightOfCurrentContentLabelRow < xrInvolved.HeightF)
                                 {
@@ -187,8 +185,8 @@ namespace Gartetix.GartetixX.Migration
                                 {
                                     xrInvolved.LocationFloat = new DevExpress.Utils.PointFloat(
                                     (float)((row.LEih_d06 * 0.1f) * 254 / 2.54),
-                                    Location.Y);
-                                    xrInvolved.WidthF = 1760 - (xrInvolved.LocationFloat.X);
+                                    lLocation.Y);
+                                    xrInvolved.WidthF = 1760 - xrInvolved.LocationFloat.X;
                                 }
                             }
 
@@ -212,7 +210,7 @@ namespace Gartetix.GartetixX.Migration
             }
             catch (Exception ex)
             {
-                StaticLogger.Log(ErrorLogLevel.Error, this, $"Error while creating ReportItemHistoryContentRow GartetixXTemplate from Gartetix7Template: " + _gartetix7TemplateId, ex);
+                StaticLogger.Log(ErrorLogLevel.Error, this, "Error while creating ReportItemHistoryContentRow GartetixXTemplate from Gartetix7Template: " + _gartetix7TemplateId, ex);
                 throw;
             }
 
@@ -225,7 +223,7 @@ namespace Gartetix.GartetixX.Migration
                 {
                     Dpi = 254f,
                     Name = "xrSubreport_Involved",
-                    LocationFloat = new DevExpress.Utils.PointFloat(1760-1, Location.Y),
+                    LocationFloat = new DevExpress.Utils.PointFloat(1760-1, lLocation.Y),
                     WidthF = 1,
                 };
                 ControlsInBand.Add(xrInvolved);
@@ -234,8 +232,8 @@ namespace Gartetix.GartetixX.Migration
             {
                 // The involved template is built from the same template id with this area's X
                 // position, so its layout lines up with this one.
-                using Gartetix7Migrate_Involved GartetixXTemplateInvolved = new Gartetix7Migrate_Involved(aGartetix7TemplateId, xrInvolved.LocationFloat.X, aType);
-                this.gTemplateInvolved = GartetixXTemplateInvolved.gTemplateInvolved;
+                using Gartetix7Migrate_Involved lInvolved = new Gartetix7Migrate_Involved(aGartetix7TemplateId, xrInvolved.LocationFloat.X, aType);
+                this.gTemplateInvolved = lInvolved.gTemplateInvolved;
             }
 
             // From here the areas stack downward in this order: free text, images after, comment,
@@ -295,7 +293,7 @@ namespace Gartetix.GartetixX.Migration
         /// </summary>
         private float GenerateSubReport(List<XRControl> aListOfControls, string aSubReportName, float aPositionY, float aCustomWidth = 1760f, float aBottomSpacing = 0)
         {
-            var newListing = new XRSubreport
+            var lSubreport = new XRSubreport
             {
                 Name = aSubReportName,
                 LocationFloat = new DevExpress.Utils.PointFloat(0, aPositionY),
@@ -303,9 +301,9 @@ namespace Gartetix.GartetixX.Migration
                 WidthF = aCustomWidth,
                 CanShrink = true,
             };
-            aPositionY += newListing.HeightF + aBottomSpacing;
+            aPositionY += lSubreport.HeightF + aBottomSpacing;
 
-            aListOfControls.Add(newListing);
+            aListOfControls.Add(lSubreport);
             return aPositionY;
         }
         /// <summary>
@@ -323,7 +321,7 @@ namespace Gartetix.GartetixX.Migration
             // Rows this narrow are treated as hidden.
             if (width > 10)
             {
-                var bindings_ = new List<ExpressionBinding>();
+                var lExpressionBindings = new List<ExpressionBinding>();
                 switch (aControlType)
                 {
                     case XRReportControlType.Label:
@@ -341,14 +339,7 @@ namespace Gartetix.GartetixX.Migration
                         }
                         else
                         {
-                            if (aIsReportItemHeaderRow)
-                            {
-                                ret.Font = font;
-                            }
-                            else
-                            {
-                                ret.Font = font;
-                            }
+                            ret.Font = font;
                             var foreColor = System.Drawing.Color.Black;
                             // A stored foreground of 16777215 is not converted; black is used
                             // instead. A stored background of 0 likewise falls back to white.
@@ -364,8 +355,6 @@ namespace Gartetix.GartetixX.Migration
                             ((XRLabel)ret).ForeColor = foreColor;
                             ((XRLabel)ret).BackColor = backColor;
                         }
-
-    
                         break;
                     case XRReportControlType.RichText:
                         ret = new XRRichText();
@@ -376,8 +365,8 @@ namespace Gartetix.GartetixX.Migration
                 // from that field, and aText is not used.
                 if (!string.IsNullOrWhiteSpace(aBindingExpressionString))
                 {
-                    var XExpression = new ExpressionBinding("BeforePrint", aControlType == XRReportControlType.RichText ? "Rtf" : "Text", "[" + aBindingExpressionString + "]");
-                    bindings_.Add(XExpression);
+                    var lExpressionBinding = new ExpressionBinding("BeforePrint", aControlType == XRReportControlType.RichText ? "Rtf" : "Text", "[" + aBindingExpressionString + "]");
+                    lExpressionBindings.Add(lExpressionBinding);
                 }
                 if (ret != null)
                 {
@@ -387,9 +376,9 @@ namespace Gartetix.GartetixX.Migration
                     ret.Padding = new PaddingInfo(0, 0, 0, 0);
                     ret.SizeF = new System.Drawing.SizeF(width, height);
 
-                    if (bindings_ != null && bindings_.Any())
+                    if (lExpressionBindings != null && lExpressionBindings.Any())
                     {
-                        ret.ExpressionBindings.AddRange(bindings_.ToArray());
+                        ret.ExpressionBindings.AddRange(lExpressionBindings.ToArray());
                     }
                     else
                     {
