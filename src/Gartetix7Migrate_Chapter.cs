@@ -26,56 +26,56 @@ namespace Gartetix.GartetixX.Migration
 		public Gartetix7Migrate_Chapter(int aGartetix7TemplateId)
 		{
 			InitializeComponent();
-			// Must be set before the first read of gBB30Template, which loads by this id.
+			// Must be set before the first read of gChapterTemplate, which loads by this id.
 			_gartetix7TemplateId = aGartetix7TemplateId;
 
-			PointF loc = new PointF(0, 0);
+			PointF lLocation = new PointF(0, 0);
 
 			List<XRControl> lControls = new List<XRControl>();
 
 			// First() throws if the template has no levels. This runs outside the try, so the
 			// constructor fails.
-			var _ChapterNumberLabel = gBB30Template.Item2.First();
+			var lChapterNumberTemplate = gChapterTemplate.Item2.First();
 			lControls.Add(
 				CreateControlLabelFromTemplate(
-						_ChapterNumberLabel, string.Empty, loc, "xrLabelChapter_ChapterShort", nameof(ChapterStatistic.ChapterShort), out loc));
+						lChapterNumberTemplate, string.Empty, lLocation, "xrLabelChapter_ChapterShort", nameof(ChapterStatistic.ChapterShort), out lLocation));
 
 			// The first call returned Y as that label's height. Resetting Y puts the second label
 			// on the same row, to the right of the first. Its returned Y then places the subreport
 			// below the row.
-			loc.Y = 0;
+			lLocation.Y = 0;
 			lControls.Add(
 				CreateControlLabelFromTemplate(
-					_ChapterNumberLabel, string.Empty, loc, "xrLabelChapter_ChapterLong", nameof(ChapterStatistic.ChapterLong), out loc));
+					lChapterNumberTemplate, string.Empty, lLocation, "xrLabelChapter_ChapterLong", nameof(ChapterStatistic.ChapterLong), out lLocation));
 
-			XRSubreport _subReport = new XRSubreport()
+			XRSubreport lSubReport = new XRSubreport()
 			{
 				Dpi = 254,
 				HeightF = 0,
-				LocationF = new PointF(0, loc.Y),
+				LocationF = new PointF(0, lLocation.Y),
 				Name = "xrSubReportChapter_ReportItemChains"
 			};
-			lControls.Add(_subReport);
+			lControls.Add(lSubReport);
 
 
-			foreach (var _lvl in gBB30Template.Item2)
+			foreach (var lLevelTemplate in gChapterTemplate.Item2)
 			{
-				XRLabel _lBlindLabelStyleForChapterLevel = new DevExpress.XtraReports.UI.XRLabel()
+				XRLabel lBlindLabelStyleForChapterLevel = new XRLabel()
 				{
 					Visible = false,
 					Dpi = 254,
 					SizeF = new SizeF(0, 0),
 					Padding = new PaddingInfo(0, 0, 0, 0),
 					LocationFloat = new DevExpress.Utils.PointFloat(0, 0),
-					Name = "xrLabelChapter_BlindLabelForChapterStyleLevel_" + _lvl.LEih_ZuoNr,
+					Name = "xrLabelChapter_BlindLabelForChapterStyleLevel_" + lLevelTemplate.LEih_ZuoNr,
 					Multiline = false,
-					Font = (DevExpress.Drawing.DXFont)_lvl.gTemplate_Font()
+					Font = lLevelTemplate.gTemplate_Font()
 				};
 				// Colours are stored as BGR integers. .Value throws if the column is null.
-				_lBlindLabelStyleForChapterLevel.BackColor = ((System.Drawing.Color)GartetixX.Tools.ColorTools.BgrToColor((int)_lvl.LEih_d04.Value));
-				_lBlindLabelStyleForChapterLevel.ForeColor = ((System.Drawing.Color)GartetixX.Tools.ColorTools.BgrToColor((int)_lvl.LEih_d03.Value));
+				lBlindLabelStyleForChapterLevel.BackColor = ColorTools.BgrToColor((int)lLevelTemplate.LEih_d04.Value);
+				lBlindLabelStyleForChapterLevel.ForeColor = ColorTools.BgrToColor((int)lLevelTemplate.LEih_d03.Value);
 
-				lControls.Add(_lBlindLabelStyleForChapterLevel);
+				lControls.Add(lBlindLabelStyleForChapterLevel);
 			}
 
 			Detail.Controls.AddRange(lControls.ToArray());
@@ -85,27 +85,27 @@ namespace Gartetix.GartetixX.Migration
 
 			try
 			{
-				using (MemoryStream stream = new MemoryStream())
+				using (MemoryStream lStream = new MemoryStream())
 				{
-					SaveLayoutToXml(stream);
-					stream.Position = 0; // Seek back from end-of-stream to begin-of-stream
+					SaveLayoutToXml(lStream);
+					lStream.Position = 0; // Seek back from end-of-stream to begin-of-stream
 
-					using (StreamReader reader = new StreamReader(stream))
+					using (StreamReader lReader = new StreamReader(lStream))
 					{
-						string theXML = reader.ReadToEnd();
+						string lXML = lReader.ReadToEnd();
 
 						gTemplateChapter = new TemplateChapter();
-						gTemplateChapter.TemplateXML = theXML;
+						gTemplateChapter.TemplateXML = lXML;
 						gTemplateChapter.Gartetix7Template = true;
 						gTemplateChapter.Gartetix7TemplateID = _gartetix7TemplateId;
 						// Only -1 marks the default template. Any other value, including 1, gives
 						// false.
-						gTemplateChapter.DefaultTemplate = (gBB30Template.Item1.LEvw_i02 == -1);
-						gTemplateChapter.TemplateShort = gBB30Template.Item1.LEvw_Code;
-						gTemplateChapter.TemplateLong = gBB30Template.Item1.LEvw_Bezeichnung;
-						gTemplateChapter.TemplateDescription = gBB30Template.Item1.LEvw_Beschreibung;
+						gTemplateChapter.DefaultTemplate = (gChapterTemplate.Item1.LEvw_i02 == -1);
+						gTemplateChapter.TemplateShort = gChapterTemplate.Item1.LEvw_Code;
+						gTemplateChapter.TemplateLong = gChapterTemplate.Item1.LEvw_Bezeichnung;
+						gTemplateChapter.TemplateDescription = gChapterTemplate.Item1.LEvw_Beschreibung;
 						gTemplateChapter.CreationDate = DateTime.Now;
-						gTemplateChapter.CreatedByID = GartetixX.Data.RightsManager.UserEnvironment.CurrentUser.UserID;
+						gTemplateChapter.CreatedByID = RightsManager.UserEnvironment.CurrentUser.UserID;
 					}
 				}
 			}
@@ -125,7 +125,7 @@ namespace Gartetix.GartetixX.Migration
 		/// aNewLocation = next position, moved on in X <para/>
 		/// </summary>
 		/// <param name="aNewLocation">new location for next created element</param>
-		private XRControl CreateControlLabelFromTemplate(Gartetix.GartetixX.Data.BBLEih_Inhalt_Model aTemplate
+		private XRControl CreateControlLabelFromTemplate(BBLEih_Inhalt_Model aTemplate
 			, string aText
 			, PointF aCurrentLocation
 			, string aLabelNaming, string aBindingExpressionString
@@ -135,13 +135,13 @@ namespace Gartetix.GartetixX.Migration
 			XRControl lXrControl = null;
 			List<ExpressionBinding> lExpressionBindings = new List<ExpressionBinding>();
 
-			lXrControl = (DevExpress.XtraReports.UI.XRControl)new DevExpress.XtraReports.UI.XRLabel() { Multiline = false, Font = (DevExpress.Drawing.DXFont)Gartetix.GartetixX.Data.TemplateManager.gTemplate_Font(aTemplate) };
+			lXrControl = new XRLabel() { Multiline = false, Font = TemplateManager.gTemplate_Font(aTemplate) };
 
 			if (!string.IsNullOrWhiteSpace(aBindingExpressionString))
 			{
 				// Binds Text to the named data field at BeforePrint.
-				ExpressionBinding newBinding = new ExpressionBinding("BeforePrint", "Text", "[" + aBindingExpressionString + "]");
-				lExpressionBindings.Add(newBinding);
+				ExpressionBinding lExpressionBinding = new ExpressionBinding("BeforePrint", "Text", "[" + aBindingExpressionString + "]");
+				lExpressionBindings.Add(lExpressionBinding);
 			}
 
 			if (aCenterText)
@@ -153,18 +153,17 @@ namespace Gartetix.GartetixX.Migration
 			{
 				lXrControl.Dpi = 254;
 				lXrControl.LocationFloat = new DevExpress.Utils.PointFloat(aCurrentLocation.X, aCurrentLocation.Y);
-				var mm = aTemplate.LEih_d07 ?? 0.0;
+				var lHeightMm = aTemplate.LEih_d07 ?? 0.0;
 				// Multiplies the stored value by 10 (0.1 * 254 / 2.54), giving tenths of a
 				// millimetre at Dpi 254. For example, 5 becomes 50. A missing value gives a height
 				// of 0.
-				var _height = (float)(mm * 0.1f * 254 / 2.54);
-				lXrControl.HeightF = _height;
+				lXrControl.HeightF = (float)(lHeightMm * 0.1f * 254 / 2.54);
 				lXrControl.Name = aLabelNaming;
 				#region hard coded
 				lXrControl.Padding = new PaddingInfo(0, 0, 0, 0);
 				#endregion
-				lXrControl.BackColor = ((System.Drawing.Color)ColorTools.BgrToColor((int)aTemplate.LEih_d04.Value));
-				lXrControl.ForeColor = ((System.Drawing.Color)ColorTools.BgrToColor((int)aTemplate.LEih_d03.Value));
+				lXrControl.BackColor = ColorTools.BgrToColor((int)aTemplate.LEih_d04.Value);
+				lXrControl.ForeColor = ColorTools.BgrToColor((int)aTemplate.LEih_d03.Value);
 
 				if (lExpressionBindings != null && lExpressionBindings.Any())
 				{
@@ -199,30 +198,30 @@ namespace Gartetix.GartetixX.Migration
 		#region properties
 		/// <summary>
 		/// - templatestructure and labelstyles are stored here<para/>
-		/// - gBB30Template.Item1 contains Template description<para/>
-		/// - gBB30Template.Item2.First() contains chapter number label style<para/>
+		/// - gChapterTemplate.Item1 contains Template description<para/>
+		/// - gChapterTemplate.Item2.First() contains chapter number label style<para/>
 		/// </summary>
-		private Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>> gBB30Template
+		private Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>> gChapterTemplate
 		{
 			get
 			{
 				// Loads once and caches. A null result is fetched again on the next access.
-				if (_bb30Template == null)
+				if (_chapterTemplate == null)
 				{
-					_bb30Template = TemplateManager.GetChapterTemplate(_gartetix7TemplateId);
+					_chapterTemplate = TemplateManager.GetChapterTemplate(_gartetix7TemplateId);
 				}
-				return _bb30Template;
+				return _chapterTemplate;
 			}
 		}
 		private Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>>
-			_bb30Template = null;
+			_chapterTemplate = null;
 
 
-		private Gartetix.GartetixX.Data.BBLEih_Inhalt_Model TemplateForLevel(int aChapterLevel)
+		private BBLEih_Inhalt_Model TemplateForLevel(int aChapterLevel)
 		{
 			// Returns null when no entry has this level number, and the first match when several
 			// do.
-			return (this.gBB30Template.Item2.Where(s => s.LEih_ZuoNr == aChapterLevel).FirstOrDefault());
+			return (this.gChapterTemplate.Item2.Where(s => s.LEih_ZuoNr == aChapterLevel).FirstOrDefault());
 		}
 		#endregion
 
