@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 
-using DevExpress.Drawing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 
@@ -63,11 +62,11 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
                                          };
                 // Throws when there is no LEvw_i12 == 5 setting; the catch below logs it and no
                 // template is saved.
-                BBLEvw_Verwaltung_Model lParticipantSettings = this.gBB30Template.FirstOrDefault(s => s.Item1.LEvw_i12 == 5).Item1;
+                BBLEvw_Verwaltung_Model lParticipantSettings = this.gParticipantTemplates.FirstOrDefault(s => s.Item1.LEvw_i12 == 5).Item1;
                 Color lBackColor = System.Drawing.Color.Black;
                 // The stored value 16777215 keeps the black default, and any other value is
                 // converted.
-                if (lParticipantSettings.LEvw_d12 != Convert.ToDouble(16777215))
+                if (lParticipantSettings.LEvw_d12 != 16777215)
                 {
                     lBackColor = ColorTools.BgrToColor((int)lParticipantSettings.LEvw_d12.Value);
                 }
@@ -79,7 +78,7 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
                 }
                 lXrParticipant.BackColor = lBackColor;
                 lXrParticipant.ForeColor = lForeColor;
-                lXrParticipant.Font = (DXFont)TemplateManager.gTemplate_Font(this.TableHeaderTemplate, 0F);
+                lXrParticipant.Font = TemplateManager.gTemplate_Font(this.TableHeaderTemplate, 0F);
                 lXrParticipant.Text = this.TableHeaderTemplate.LEih_s255_01;
                 // Builds a matching System.Drawing font through the cache so that its Height can
                 // size the title row.
@@ -89,7 +88,7 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
                                                                lXrParticipant.Font.Italic,
                                                                lXrParticipant.Font.Underline,
                                                                lXrParticipant.Font.Strikeout,
-                                                               (float)1);
+                                                               FontWeightType.Normal);
                 lXrParticipant.HeightF = lHeaderFont.Height; //Header Row was higher than table row
                 ReportHeader.Controls.Add(lXrParticipant);
                 // The band is made exactly as tall as the title, so no gap follows it.
@@ -344,10 +343,10 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
                     // Only an LEvw_i02 of -1 marks the new template as default; every other value
                     // gives false. These fields come from the first setting, whichever LEvw_i12 it
                     // has.
-                    this.gTemplateParticipant.DefaultTemplate = (this.gBB30Template.First().Item1.LEvw_i02) == -1;
-                    this.gTemplateParticipant.TemplateShort = this.gBB30Template.First().Item1.LEvw_Code;
-                    this.gTemplateParticipant.TemplateLong = this.gBB30Template.First().Item1.LEvw_Bezeichnung;
-                    this.gTemplateParticipant.TemplateDescription = this.gBB30Template.First().Item1.LEvw_Beschreibung;
+                    this.gTemplateParticipant.DefaultTemplate = (this.gParticipantTemplates.First().Item1.LEvw_i02) == -1;
+                    this.gTemplateParticipant.TemplateShort = this.gParticipantTemplates.First().Item1.LEvw_Code;
+                    this.gTemplateParticipant.TemplateLong = this.gParticipantTemplates.First().Item1.LEvw_Bezeichnung;
+                    this.gTemplateParticipant.TemplateDescription = this.gParticipantTemplates.First().Item1.LEvw_Beschreibung;
                     this.gTemplateParticipant.CreationDate = DateTime.Now;
                     this.gTemplateParticipant.CreatedByID = RightsManager.UserEnvironment.CurrentUser.UserID;
                 }
@@ -394,7 +393,7 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
                 if (!aIsCheckCircle)
                 {
                     ((XRLabel)lControl).Multiline = true;
-                    lControl.Font = (DXFont)TemplateManager.gTemplate_Font(aTemplate, 0F);
+                    lControl.Font = TemplateManager.gTemplate_Font(aTemplate, 0F);
                 }
                 break;
             case XRReportControlType.XRCheckBox:
@@ -501,23 +500,23 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
         return lControl;
     }
 
-    private IEnumerable<Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>>> _bb30Template;
+    private IEnumerable<Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>>> _participantTemplates;
 
     /// <summary>
     /// Loaded once per instance and reused by every lookup. A null result is fetched again on the
     /// next access. Entries are told apart by Item1.LEvw_i12: 1 and 2 hold column entries, and 5
     /// holds the table title.
     /// </summary>
-    private IEnumerable<Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>>> gBB30Template
+    private IEnumerable<Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>>> gParticipantTemplates
     {
         get
         {
-            if (this._bb30Template == null)
+            if (this._participantTemplates == null)
             {
-                this._bb30Template =
+                this._participantTemplates =
                     TemplateManager.GetParticipantTemplate(this.Gartetix7TemplateId);
             }
-            return this._bb30Template;
+            return this._participantTemplates;
         }
     }
 
@@ -531,15 +530,15 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
     {
         get
         {
-            List<Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>> retval = new List<Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>>();
+            List<Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>> lShownColumns = new List<Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>>();
             // Only entries with LEih_i06 > 0 are shown, ordered by LEih_i06 from left to right.
             // For example, values 3, 0 and 1 give the order 1 then 3, and 0 is hidden.
-            foreach (BBLEih_Inhalt_Model lHeaderTemplate in this.gBB30Template.First(s => s.Item1.LEvw_i12 == 1).Item2.Where(s => s.LEih_i06 > 0).OrderBy(s => s.LEih_i06))
+            foreach (BBLEih_Inhalt_Model lCellTemplate in this.gParticipantTemplates.First(s => s.Item1.LEvw_i12 == 1).Item2.Where(s => s.LEih_i06 > 0).OrderBy(s => s.LEih_i06))
             {
-                BBLEih_Inhalt_Model lDataTemplate = this.gBB30Template.First(s => s.Item1.LEvw_i12 == 2).Item2.FirstOrDefault(s => s.LEih_i05 == lHeaderTemplate.LEih_i05);
-                retval.Add(new Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>(lHeaderTemplate, lDataTemplate ?? lHeaderTemplate));
+                BBLEih_Inhalt_Model lCaptionTemplate = this.gParticipantTemplates.First(s => s.Item1.LEvw_i12 == 2).Item2.FirstOrDefault(s => s.LEih_i05 == lCellTemplate.LEih_i05);
+                lShownColumns.Add(new Tuple<BBLEih_Inhalt_Model, BBLEih_Inhalt_Model>(lCellTemplate, lCaptionTemplate ?? lCellTemplate));
             }
-            return retval;
+            return lShownColumns;
         }
     }
 
@@ -550,7 +549,7 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
     private String LocalizedHeaderColumn(PrintLanguage aPrintLanguage,
                                          Gartetix7TemplateFields aTemplateField)
     {
-        Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>> lHeaderSetting = this.gBB30Template.FirstOrDefault(s => s.Item1.LEvw_i12 == 2 && s.Item1.LEvw_i06 == (int)aPrintLanguage);
+        Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>> lHeaderSetting = this.gParticipantTemplates.FirstOrDefault(s => s.Item1.LEvw_i12 == 2 && s.Item1.LEvw_i06 == (int)aPrintLanguage);
         if (lHeaderSetting != null)
         {
             BBLEih_Inhalt_Model lHeaderTemplate = lHeaderSetting.Item2.FirstOrDefault(s => s.LEih_i05 == aTemplateField);
@@ -571,13 +570,13 @@ public class Gartetix7Migrate_ParticipantTemplate : XtraReport
     {
         get
         {
-            if (this.gBB30Template.Any(s => s == null))
+            if (this.gParticipantTemplates.Any(s => s == null))
             {
                 return null;
             }
             else
             {
-                Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>> lTableHeaderTemplate = new Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>>(this.gBB30Template.FirstOrDefault(s => s.Item1.LEvw_i12 == 5).Item1, this.gBB30Template.FirstOrDefault(s => s.Item1.LEvw_i12 == 5).Item2);
+                Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>> lTableHeaderTemplate = new Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>>(this.gParticipantTemplates.FirstOrDefault(s => s.Item1.LEvw_i12 == 5).Item1, this.gParticipantTemplates.FirstOrDefault(s => s.Item1.LEvw_i12 == 5).Item2);
                 if (lTableHeaderTemplate.Item2 != null && lTableHeaderTemplate.Item2.Any())
                 {
                     Font lContentFont = null;

@@ -12,10 +12,10 @@ namespace Gartetix.GartetixX.Caches
         /// The cached font with these settings, created on the first request. A weight above
         /// <see cref="FontWeightType.Normal"/> makes it bold.
         /// </summary>
-        public static Font CheckFontCache(string aName, float aSize, bool aBold, bool aItalic, bool aUnderline, bool aStrikeout, float aWeight)
+        public static Font CheckFontCache(string aName, float aSize, bool aBold, bool aItalic, bool aUnderline, bool aStrikeout, FontWeightType aWeight)
         {
             FontStyle lStyle = FontStyle.Regular;
-            if (aBold || aWeight > (float)FontWeightType.Normal) { lStyle |= FontStyle.Bold; }
+            if (aBold || aWeight > FontWeightType.Normal) { lStyle |= FontStyle.Bold; }
             if (aItalic) { lStyle |= FontStyle.Italic; }
             if (aUnderline) { lStyle |= FontStyle.Underline; }
             if (aStrikeout) { lStyle |= FontStyle.Strikeout; }
@@ -27,11 +27,6 @@ namespace Gartetix.GartetixX.Caches
                 gFontCache.Add(lKey, lFont);
             }
             return lFont;
-        }
-
-        public static Font CheckFontCache(string aName, float aSize, bool aBold, bool aItalic, bool aUnderline, bool aStrikeout, FontWeightType aWeight)
-        {
-            return CheckFontCache(aName, aSize, aBold, aItalic, aUnderline, aStrikeout, (float)aWeight);
         }
     }
 }
