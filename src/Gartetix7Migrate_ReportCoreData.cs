@@ -30,7 +30,7 @@ namespace Gartetix.GartetixX.Migration
 		private DetailBand Detail;
 		private TopMarginBand TopMargin;
 		private BottomMarginBand BottomMargin;
-		private List<string> lControlNames = new List<string>();
+		private List<string> gControlNames = new List<string>();
 
 		public Gartetix7Migrate_ReportCoreData(int aTemplateId)
 
@@ -62,14 +62,14 @@ namespace Gartetix.GartetixX.Migration
 			// Numeric dependees from DBiDf_i23, i28 and i29 are replaced with the full name of the
 			// first label whose name ends in "#" plus that number. If no label matches, the
 			// dependee becomes null. Dependees that already start with "Label#" are kept. This
-			// must run after every label is built, because lControlNames is filled during
+			// must run after every label is built, because gControlNames is filled during
 			// creation.
 			foreach (
 				var lTemplateControlDependency in
 				gTemplateCoreData.TemplateControlDependencies.Where(s => !s.Dependee.StartsWith("Label#")))
 			{
 				string lValue = lTemplateControlDependency.Dependee;
-				var lFirst = lControlNames.FirstOrDefault(s => s.EndsWith("#" + lValue));
+				var lFirst = gControlNames.FirstOrDefault(s => s.EndsWith("#" + lValue));
 				lTemplateControlDependency.Dependee = lFirst;
 			}
 			try
@@ -97,7 +97,7 @@ namespace Gartetix.GartetixX.Migration
 
 				}
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
 				// The template id is logged and the exception is rethrown with its original stack,
 				// so construction fails instead of returning a half-filled template.
@@ -326,8 +326,7 @@ namespace Gartetix.GartetixX.Migration
 
 			// Names are kept in creation order, so when two names end in the same "#number" the
 			// first one created wins during resolution.
-			lControlNames.Add(lControl.Name);
-			int lOrder = aTemplate.DBiDf_Nr.GetValueOrDefault();
+			gControlNames.Add(lControl.Name);
 			if (lControl != null)
 			{
 				// Dpi 254 makes one control unit a tenth of a millimetre, matching the report unit
@@ -346,7 +345,7 @@ namespace Gartetix.GartetixX.Migration
 				// Since all three bytes are 0xFF, the channel order does not affect the result.
 				if ((int)aTemplate.DBiDf_L02 == -2147483643)
 				{
-					aTemplate.DBiDf_L02 = (long)0xFFFFFF;
+					aTemplate.DBiDf_L02 = 0xFFFFFF;
 				}
 
 				lControl.BackColor = ColorTools.BgrToColor((int)aTemplate.DBiDf_L02);
