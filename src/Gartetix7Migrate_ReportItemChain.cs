@@ -365,9 +365,9 @@ namespace Gartetix.GartetixX.Migration
                         // SaveLayoutToXml leaves the stream at its end; without rewinding,
                         // ReadToEnd would return an empty string.
                         lMemoryStreamXmlPart1.Position = 0;
-                        using (StreamReader readerXmlPart1 = new(lMemoryStreamXmlPart1))
+                        using (StreamReader lReaderXmlPart1 = new(lMemoryStreamXmlPart1))
                         {
-                            string lReportXml = readerXmlPart1.ReadToEnd();
+                            string lReportXml = lReaderXmlPart1.ReadToEnd();
                             gTemplateReportItemChain = new TemplateReportItemChain();
 
                             gTemplateReportItemChain.TemplateXML = lReportXml;
@@ -479,10 +479,10 @@ namespace Gartetix.GartetixX.Migration
             // Template geometry is scaled by 0.10 * 254 / 2.54, which is a factor of 10, into the
             // report's tenths-of-a-millimetre units. A template left of 35 gives 350 units, which
             // is 35 mm at Dpi 254. Height and width use the same factor.
-            float lLeft = (float)(aTemplate.LEih_d06 * Convert.ToSingle(0.10) * 254 / 2.54);
-            float lHeight = (float)(aTemplate.LEih_d07 * Convert.ToSingle(0.10) * 254 / 2.54);
+            float lLeft = (float)(aTemplate.LEih_d06 * 0.10F * 254 / 2.54);
+            float lHeight = (float)(aTemplate.LEih_d07 * 0.10F * 254 / 2.54);
 
-            float lWidth = (float)(aTemplate.LEih_d08 * Convert.ToSingle(0.10) * 254 / 2.54);
+            float lWidth = (float)(aTemplate.LEih_d08 * 0.10F * 254 / 2.54);
             XRControl lControl = null;
 
             // Columns whose scaled width is 10 units or less (a template width of 1 or less) get
@@ -503,14 +503,12 @@ namespace Gartetix.GartetixX.Migration
                         // keeps white. Any other value is read as BGR.
                         if (aTemplate.LEih_d03 != 16777215)
                         {
-                            Color lColor = ColorTools.BgrToColor((int)aTemplate.LEih_d03);
-                            lForeColor = lColor;
+                            lForeColor = ColorTools.BgrToColor((int)aTemplate.LEih_d03);
                         }
                         Color lBackColor = Color.White;
                         if (aTemplate.LEih_d04 != 0)
                         {
-                            Color lColor = ColorTools.BgrToColor((int)aTemplate.LEih_d04);
-                            lBackColor = lColor;
+                            lBackColor = ColorTools.BgrToColor((int)aTemplate.LEih_d04);
                         }
                         lControl.ForeColor = lForeColor;
                         lControl.BackColor = lBackColor;
@@ -641,7 +639,7 @@ namespace Gartetix.GartetixX.Migration
             }
         }
 
-        internal List<BBLEih_Inhalt_Model> _shownHeaderColumns
+        internal List<BBLEih_Inhalt_Model> ShownHeaderColumns
         {
             get
             {
@@ -674,7 +672,7 @@ namespace Gartetix.GartetixX.Migration
             }
         }
 
-        internal List<BBLEih_Inhalt_Model> _shownColumnColumns
+        internal List<BBLEih_Inhalt_Model> ShownContentColumns
         {
             get
             {
@@ -733,15 +731,15 @@ namespace Gartetix.GartetixX.Migration
             if (gTemplate != null)
             {
                 //Row Columns Field-Names
-                Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>> lRowContentFields =
+                Tuple<BBLEvw_Verwaltung_Model, IEnumerable<BBLEih_Inhalt_Model>> lLanguageRow =
                     gTemplate.FirstOrDefault(s => s.Item1.LEvw_i12 == 2 &&
                                                   s.Item1.LEvw_i06 == (int)aPrintLanguage);
-                if (lRowContentFields != null)
+                if (lLanguageRow != null)
                 {
-                    BBLEih_Inhalt_Model lRowHeaderFields = lRowContentFields.Item2.FirstOrDefault(s => s.LEih_i05 == aTemplateField);
-                    if (lRowHeaderFields != null)
+                    BBLEih_Inhalt_Model lFieldEntry = lLanguageRow.Item2.FirstOrDefault(s => s.LEih_i05 == aTemplateField);
+                    if (lFieldEntry != null)
                     {
-                        return lRowHeaderFields.LEih_s255_01;
+                        return lFieldEntry.LEih_s255_01;
                     }
                 }
             }
