@@ -174,8 +174,7 @@ namespace Gartetix.GartetixX.Migration
                                 }
                                 // Only the first value per template id is kept, so a duplicate id
                                 // in the list would not throw on Add.
-                                bool lDummy = false;
-                                if (!lHeaderFontIsBold.TryGetValue(lTemplateId, out lDummy))
+                                if (!lHeaderFontIsBold.TryGetValue(lTemplateId, out _))
                                 {
                                     lHeaderFontIsBold.Add(lTemplateId, lChain.gHeaderBold);
                                 }
@@ -284,7 +283,7 @@ namespace Gartetix.GartetixX.Migration
                                         // that change does not disturb this loop.
                                         foreach (var item in lExisting.TemplateControlDependencies.Reverse())
                                         {
-                                            lContext.Entry(item).State = System.Data.Entity.EntityState.Deleted;
+                                            lContext.Entry(item).State = EntityState.Deleted;
                                         }
                                     }
                                     // The old dependency rows were marked Deleted above. This
@@ -364,7 +363,7 @@ namespace Gartetix.GartetixX.Migration
                             // get overwritten.
                             for (int lVersion = 1; lUpgradeKey != "MigrationOfTemplatesCompleted_v3" && lVersion < 100; lVersion++)
                             {
-                                lUpgradeKey = "MigrationOfTemplatesCompleted_v" + (lVersion).ToString();
+                                lUpgradeKey = "MigrationOfTemplatesCompleted_v" + lVersion.ToString();
                                 if (TableUpgrade.KeyExists(lUpgradeKey, null, lContext))
                                 {
                                     lIsNewFont = true;
@@ -528,12 +527,12 @@ namespace Gartetix.GartetixX.Migration
                             // are committed together. Because of this, a later run sees the key
                             // only if the links were stored too.
                             lContext.SaveChanges();
-                            string lUpgradeKey2 = "MigrationOfTemplatesCompleted_v3";
+                            string lCompletedKey = "MigrationOfTemplatesCompleted_v3";
                             // The key is added only once. Its presence is what later runs check in
                             // the probe loop above, to keep user-changed fonts.
-                            if (!TableUpgrade.KeyExists(lUpgradeKey2, null, lContext))
+                            if (!TableUpgrade.KeyExists(lCompletedKey, null, lContext))
                             {
-                                TableUpgrade.AddKey("MigrationOfTemplatesCompleted_v3", null, false, lContext);
+                                TableUpgrade.AddKey(lCompletedKey, null, false, lContext);
                             }
                             lContext.CommitAndDispose(lTransaction);
                             return true;
@@ -624,10 +623,9 @@ namespace Gartetix.GartetixX.Migration
                                 {
                                     lTemplateId = lDefaultTemplate.TemplateReportItemChainID;
                                 }
-                                int lNewTemplateId = lTemplateId;
                                 foreach (var item in lContext.ReportCollectionSettings.Where(s => s.TemplateReportItemChainsID == lTemplate.TemplateReportItemChainID))
                                 {
-                                    item.TemplateReportItemChainsID = lNewTemplateId;
+                                    item.TemplateReportItemChainsID = lTemplateId;
                                     lUpdatedCollections.Add(item.ReportCollectionSettingID);
                                 }
                             }
@@ -683,10 +681,9 @@ namespace Gartetix.GartetixX.Migration
                                 {
                                     lTemplateId = lDefaultTemplate.TemplateChapterID;
                                 }
-                                int lNewTemplateId = lTemplateId;
                                 foreach (var item in lContext.ReportCollectionSettings.Where(s => s.TemplateChapterID == lTemplate.TemplateChapterID))
                                 {
-                                    item.TemplateChapterID = lNewTemplateId;
+                                    item.TemplateChapterID = lTemplateId;
                                     lUpdatedCollections.Add(item.ReportCollectionSettingID);
                                 }
                             }
@@ -740,10 +737,9 @@ namespace Gartetix.GartetixX.Migration
                                 {
                                     lTemplateId = lDefaultTemplate.TemplateParticipantID;
                                 }
-                                int lNewTemplateId = lTemplateId;
                                 foreach (var item in lContext.ReportCollectionSettings.Where(s => s.TemplateParticipantsID == lTemplate.TemplateParticipantID))
                                 {
-                                    item.TemplateParticipantsID = lNewTemplateId;
+                                    item.TemplateParticipantsID = lTemplateId;
                                     lUpdatedCollections.Add(item.ReportCollectionSettingID);
                                 }
                             }
@@ -779,7 +775,7 @@ namespace Gartetix.GartetixX.Migration
                                     // being looped over.
                                     foreach (var item in lTemplate.TemplateControlDependencies.Reverse())
                                     {
-                                        lContext.Entry(item).State = System.Data.Entity.EntityState.Deleted;
+                                        lContext.Entry(item).State = EntityState.Deleted;
                                     }
                                 }
                             }
@@ -812,10 +808,9 @@ namespace Gartetix.GartetixX.Migration
                                 {
                                     lTemplateId = lDefaultTemplate.TemplateReportCoreDataID;
                                 }
-                                int lNewTemplateId = lTemplateId;
                                 foreach (var item in lContext.ReportCollectionSettings.Where(s => s.TemplateReportCoreDataID == lTemplate.TemplateReportCoreDataID))
                                 {
-                                    item.TemplateReportCoreDataID = lNewTemplateId;
+                                    item.TemplateReportCoreDataID = lTemplateId;
                                     lUpdatedCollections.Add(item.ReportCollectionSettingID);
                                 }
                             }
